@@ -1,0 +1,20 @@
+using drataVio.core.actions;
+using drataVio.models;
+using UnityEngine;
+using scene;
+using UnityEngine.Assertions.Comparers;
+using Attribute = drataVio.core.actions.Attribute;
+using Random = UnityEngine.Random;
+
+namespace drataVio.town {
+	/// <summary>
+	/// Provides the camera returned by GenericTownController.GetCamera.
+	/// </summary>
+	public class GenericTownCameraController : ACameraController {
+
+		void Start() {
+			
+		}
+
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace drataVio.town {
+
+	/// <summary>
+	/// Marker component with no behaviour of its own.
+	/// </summary>
+	public class LightBakeSingle : MonoBehaviour {
+
+	}
+}

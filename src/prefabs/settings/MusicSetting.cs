@@ -1,0 +1,29 @@
+using drataVio.core;
+using drataVio.models.types;
+using scene.audio;
+
+namespace prefabs.settings {
+    public class MusicSetting : AAudioSetting {
+        private const int VOLUME_DEFAULT = 6;
+
+        #region Methods
+
+        /// <summary>
+        /// The stored volume falls back to 6 when the setting is enabled and to 0 otherwise.
+        /// </summary>
+        public override void Init() {
+            _setting = Settings.MUSIC;
+            value = GetVolume();
+        }
+
+        public static int GetVolume() {
+            return DataStore.GetInt(Settings.MUSIC.dataStoreName, Settings.MUSIC.IsEnabled() ? VOLUME_DEFAULT : VOLUME_OFF);
+        }
+
+        protected override void SetVolume() {
+            SoundController.SetChannelVolume(SoundChannel.MUSIC, value);
+        }
+
+        #endregion Methods
+    }
+}
