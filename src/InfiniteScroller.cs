@@ -4,6 +4,7 @@ using drataVio.core;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Non-generic base so entries can receive the scroller without knowing T.

@@ -7,6 +7,7 @@ using scene;
 using scene.ui;
 using System.Collections.Generic;
 using UTNotifications;
+using Debug = UnityEngine.Debug;
 
 
 public static class UTNotificationHelper

@@ -23,7 +23,6 @@ using scene.audio;
 using scene.transitions;
 using Debug = UnityEngine.Debug;
 using RSG;
-using RSG.APIExtensions;
 
 namespace scene {
     public class GameController : MonoBehaviour {

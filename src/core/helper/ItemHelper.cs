@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Debug = UnityEngine.Debug;
 
 namespace core.helper
 {

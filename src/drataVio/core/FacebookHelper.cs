@@ -207,7 +207,7 @@ public static class FacebookHelper {
     static void LoadProfileImageWithApi(string portalUserID, UnityEngine.UI.Image outImage, UnityEngine.Vector2 size)
     {
         var url = "https://graph.facebook.com/" + portalUserID + "/picture?" + "width=" + size.x + "&height=" + size.y;
-        FB.API(url, HttpMethod.GET, result => {
+        FB.API(url, Facebook.Unity.HttpMethod.GET, result => {
             outImage.overrideSprite = Sprite.Create(result.Texture, new UnityEngine.Rect(0, 0, size.x, size.y), new UnityEngine.Vector2(0.5f, 0.5f), 100);
         });
     }

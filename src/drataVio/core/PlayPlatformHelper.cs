@@ -5,6 +5,7 @@ using RSG;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames;
+using prefabs;
 
 namespace drataVio.core {
     public static class PlayPlatformHelper {

@@ -1,6 +1,5 @@
 using System;
 using drataVio.models;
-using drataVio.views.battles;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,8 +2,6 @@ using drataVio.core.actions;
 using drataVio.models;
 using UnityEngine;
 using scene;
-using UnityEngine.Assertions.Comparers;
-using Attribute = drataVio.core.actions.Attribute;
 using Random = UnityEngine.Random;
 
 namespace drataVio.town {

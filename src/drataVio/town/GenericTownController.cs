@@ -1,6 +1,5 @@
 using battle;
 using drataVio.core.actions;
-using drataVio.core.exceptions;
 using prefabs;
 using scene;
 using scene.ui;

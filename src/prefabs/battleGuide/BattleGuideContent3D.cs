@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using battle;
 using drataVio;
-using drataVio.core.promise;
 using RSG;
 using scene;
 using UnityEngine;

@@ -1,0 +1,13 @@
+// Replacement of Unity.IO.Compression's GZipStream: hands on to System.IO.Compression.
+using System.IO;
+
+namespace Unity.IO.Compression
+{
+    public class GZipStream : System.IO.Compression.GZipStream
+    {
+        public GZipStream(Stream stream, CompressionMode mode)
+            : base(stream, (System.IO.Compression.CompressionMode)mode)
+        {
+        }
+    }
+}
