@@ -70,7 +70,7 @@ namespace UnityEngine
             this.w = w;
         }
 
-        internal static Quaternion identity => new Quaternion(0, 0, 0, 1);
+        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
         internal static Quaternion AngleAxis(float angle, Vector3 axis)
         {
@@ -81,8 +81,29 @@ namespace UnityEngine
         }
 
         // Unity's order: z, then x, then y
-        internal static Quaternion Euler(float x, float y, float z) =>
+        public static Quaternion Euler(float x, float y, float z) =>
             Mul(Mul(AngleAxis(y, Vector3.up), AngleAxis(x, new Vector3(1, 0, 0))), AngleAxis(z, new Vector3(0, 0, 1)));
+
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+        {
+            t = Math.Max(0f, Math.Min(1f, t));
+            float dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+            if (dot < 0)
+            {
+                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+                dot = -dot;
+            }
+            if (dot > 0.9995f)
+            {
+                var q = new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
+                var n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+                return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+            }
+            var theta = Math.Acos(dot);
+            var sa = (float)(Math.Sin((1 - t) * theta) / Math.Sin(theta));
+            var sb = (float)(Math.Sin(t * theta) / Math.Sin(theta));
+            return new Quaternion(a.x * sa + b.x * sb, a.y * sa + b.y * sb, a.z * sa + b.z * sb, a.w * sa + b.w * sb);
+        }
 
         internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 

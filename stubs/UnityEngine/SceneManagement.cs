@@ -7,6 +7,7 @@ namespace UnityEngine
     {
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
+        public bool allowSceneActivation { get; set; } = true;
     }
 }
 
@@ -20,7 +21,7 @@ namespace UnityEngine.SceneManagement
             var op = new AsyncOperation();
             Host.tickers.Add(() =>
             {
-                if (op.progress < 0.9f)
+                if (op.progress < 0.9f || !op.allowSceneActivation)
                 {
                     op.progress = Mathf.Min(0.9f, op.progress + 0.3f);
                     return false;

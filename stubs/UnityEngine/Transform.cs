@@ -12,7 +12,7 @@ namespace UnityEngine
         internal Quaternion localRotationValue = Quaternion.identity;
         internal Vector3 localScaleValue = Vector3.one;
 
-        internal Transform root => parentValue is null ? this : parentValue.root;
+        public Transform root => parentValue is null ? this : parentValue.root;
 
         internal Vector3 lossyScale => parentValue is null ? localScaleValue : Vector3.Scale(parentValue.lossyScale, localScaleValue);
 
@@ -22,7 +22,11 @@ namespace UnityEngine
             set => localPositionValue = value;
         }
 
-        public Quaternion localRotation => localRotationValue;
+        public Quaternion localRotation
+        {
+            get => localRotationValue;
+            set => localRotationValue = value;
+        }
 
         public Vector3 localScale
         {
