@@ -12,7 +12,7 @@ namespace drataVio
 {
     public class Request : MonoBehaviour
     {
-        public static readonly Uri BASE_URL = new Uri("https://api.game-server.example");
+        public static readonly Uri BASE_URL = new Uri(Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://api.game-server.example");
         public static readonly Uri PAYMENT_BASE_URL = new Uri("https://pay.game-server.example");
 
         private delegate void WaitForNetworkDelegate();

@@ -241,5 +241,21 @@ namespace drataVio.core
         {
             return () => promiseTimer.WaitUntil(predicate);
         }
+
+        public static long ToUnixMillis(this DateTime dt)
+        {
+            return Utilities.ToUnixMillis(dt);
+        }
+
+        public static string FormatTime(this TimeSpan ts)
+        {
+            return Utilities.FormatTime(ts);
+        }
+
+        // Rich text in the colour hex, e.g. "#01ADEF".
+        public static string Color(this string s, string hex)
+        {
+            return "<color=" + hex + ">" + s + "</color>";
+        }
     }
 }

@@ -1,0 +1,7 @@
+namespace drataVio.core.actions
+{
+    // The result of an action whose answer carries only models and events.
+    public class DefaultResult : AResult
+    {
+    }
+}

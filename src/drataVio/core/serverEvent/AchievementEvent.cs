@@ -1,0 +1,13 @@
+namespace drataVio.core.serverEvent
+{
+    // The player unlocked an achievement.
+    public class AchievementEvent : AServerEvent<AchievementEvent>
+    {
+        public class Achievement
+        {
+            public int acvID;
+        }
+
+        public Achievement achievement;
+    }
+}
