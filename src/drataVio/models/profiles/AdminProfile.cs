@@ -1,0 +1,10 @@
+namespace drataVio.models.profiles
+{
+    public class AdminProfile : IAdminProfile
+    {
+        public void Accept(IProfileView view)
+        {
+            view.Visit(this);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace drataVio.models.profiles
+{
+    public interface IGroupProfile : IProfile
+    {
+        int groupID { get; }
+        string image { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace drataVio.models.profiles
+{
+    public interface IProfile
+    {
+        void Accept(IProfileView view);
+    }
+}

@@ -1,0 +1,8 @@
+namespace drataVio.models.profiles
+{
+    public interface IUserProfile : IProfile
+    {
+        int userID { get; }
+        string image { get; }
+    }
+}

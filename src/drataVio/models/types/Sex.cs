@@ -1,0 +1,8 @@
+namespace drataVio.models.types
+{
+    public enum Sex
+    {
+        MALE,
+        FEMALE
+    }
+}
