@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace drataVio
+{
+    // The "account blocked" screen.
+    public class UserBlocked : MonoBehaviour
+    {
+    }
+}

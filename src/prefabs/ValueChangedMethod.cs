@@ -1,0 +1,4 @@
+namespace prefabs
+{
+    public delegate void ValueChangedMethod(ListBox listbox);
+}

@@ -1,0 +1,7 @@
+namespace prefabs.battleReports
+{
+    // The battle reports window.
+    public class BattleReportsPageController : FullscreenWindow
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace prefabs.profile
+{
+    // The profile picture beside an avatar.
+    public class ProfileImage : MonoBehaviour
+    {
+    }
+}
