@@ -1,0 +1,9 @@
+namespace scene
+{
+	public enum PortshipAction
+	{
+		Waiting,
+		Coming,
+		Leaving
+	}
+}

@@ -1,0 +1,8 @@
+namespace scene
+{
+	public enum PortshipType
+	{
+		OYSTER,
+		MUSCLE
+	}
+}
