@@ -34,7 +34,8 @@ namespace drataVio
         }
 
         /// <summary>
-        /// Resolves when the game scene's GameController has started.
+        /// Resolves when the game scene's GameController has started and the first answer has brought
+        /// the player's model, which App's ready steps read.
         /// </summary>
         public IPromise StartGameScene()
         {
