@@ -1,11 +1,14 @@
 using System.Reflection;
+using battle;
 using battle.visualization;
 using drataVio;
 using drataVio.map;
 using drataVio.sharedUI;
 using drataVio.town;
 using prefabs;
+using prefabs.intro;
 using prefabs.ui.hud;
+using prefabs.ui.overlay.animated;
 using scene;
 using scene.audio;
 using town.citizens;
@@ -101,7 +104,12 @@ namespace example
             Set(game.town.environment, "sideBuildingMeshCombiner", Add<MeshCombiner>(game.town.environment.gameObject, "SideBuildings"));
             Set(game.town.environment, "townDecorations", new ATownDecoration[0]);
             game.map = Add<MapController>(root, "Map", false);
+            game.map.cameraController = Add<TownCameraController>(game.map.gameObject, "Camera");
+            game.map.cameraController.gameObject.AddComponent<Camera>();
             game.views = new AView[] { game.town, game.map };
+            game.intro = Add<IntroController>(root, "Intro", false);
+            game.battle = Add<BattleController>(root, "Battle");
+            game.battle.battles = new ABattleController[0];
 
             game.specialEvents = Add<SpecialEventsController>(root, "SpecialEvents");
             game.specialEvents.easter = Add<EasterHandler>(game.specialEvents.gameObject, "Easter");
@@ -116,6 +124,7 @@ namespace example
             var ui = Child(root, "UI", true);
             game.groupWarCountdown = Add<HudGroupWarCountdown>(ui, "GroupWarCountdown", false);
             game.groupWarStandings = Add<HudGroupWarStandings>(ui, "GroupWarStandings", false);
+            game.animatedOverlay = Add<AnimatedOverlayController>(ui, "AnimatedOverlay", false);
             game.switcher = Add<Switcher>(ui, "Switcher");
             game.switcher.toggle = Child(game.switcher.gameObject, "Toggle", true);
             var window = Add<Window>(ui, "Window");

@@ -1,4 +1,5 @@
 using drataVio;
+using drataVio.core.actions;
 using drataVio.models;
 using scene;
 using Xunit;
@@ -15,6 +16,20 @@ namespace tests
             Assert.Equal("Player", Models.user.name);
             Assert.False(App.instance.sceneController.loadingScreen.gameObject.activeSelf);
             Assert.True(GameController.instance.town.IsActive());
+        }
+
+        // The start announces the daily reward and the unread battle reports, and tells the server they were seen.
+        [Fact]
+        public void TheStartShowsItsFeedbackAndMarksTheBattlesRead()
+        {
+            TestGame.Start();
+            Assert.True(App.instance.feedback.panel.activeSelf);
+            Assert.Equal("Your daily reward is ready.", App.instance.feedback.text.text);
+
+            bool answered = false;
+            new GetDevices().Run(r => answered = true);
+            TestGame.RunUntil(() => answered);
+            Assert.Equal(0, Models.user.numUnreadBattles);
         }
     }
 }

@@ -141,6 +141,14 @@ namespace UnityEngine
                         list.Add(Remap(item, map));
                     }
                     return list;
+                // as Unity: an own [Serializable] class is copied by value, its references remapped
+                case object o when o.GetType().IsSerializable && o.GetType().IsClass && !(o is Delegate) && o.GetType().Assembly != typeof(object).Assembly:
+                    var copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(o.GetType());
+                    foreach (var f in o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    {
+                        f.SetValue(copy, Remap(f.GetValue(o), map));
+                    }
+                    return copy;
             }
             return value;
         }

@@ -15,7 +15,7 @@ namespace prefabs.shop.item
 
         public string name
         {
-            get { return Models.i18n.Get("shop_items_skin_title_" + _itemData.type); }
+            get { return Models.i18n.Get("shop_items_skins_title_" + _itemData.type); }
         }
 
         public string description

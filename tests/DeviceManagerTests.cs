@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using System.Linq;
+using drataVio;
+using drataVio.core.actions;
+using models;
+using prefabs.settings;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Xunit;
+
+namespace tests
+{
+    // The device manager subpage against the server stand-in's devices (state.json and the running device).
+    public class DeviceManagerTests
+    {
+        private static DeviceEntry Entry(GameObject parent)
+        {
+            var row = UiBuilder.Add<DeviceEntry>(parent, "Row");
+            ((RectTransform)row.transform).sizeDelta = new Vector2(300, 80);
+            row.deviceName = UiBuilder.Add<Text>(row.gameObject, "Name");
+            row.description = UiBuilder.Add<Text>(row.gameObject, "Model");
+            row.editContainer = UiBuilder.Child(row.gameObject, "Edit", false);
+            row.newName = UiBuilder.Add<InputField>(row.editContainer, "NewName");
+            row.buttonRename = UiBuilder.Add<Button>(row.editContainer, "Rename");
+            row.buttonDelete = UiBuilder.Add<Button>(row.gameObject, "Delete");
+            row.editorIcon = UiBuilder.Add<Image>(row.gameObject, "Editor");
+            row.androidIcon = UiBuilder.Add<Image>(row.gameObject, "Android");
+            row.iosIcon = UiBuilder.Add<Image>(row.gameObject, "iOS");
+            row.winIcon = UiBuilder.Add<Image>(row.gameObject, "Windows");
+            row.macIcon = UiBuilder.Add<Image>(row.gameObject, "Mac");
+            row.webglIcon = UiBuilder.Add<Image>(row.gameObject, "WebGL");
+            return row;
+        }
+
+        // The subpage: a scroller 400 high over rows 80 high, so six rows, with one row as the template.
+        private static DeviceManagerPage OpenPage()
+        {
+            var go = UiBuilder.Child(null, "DeviceManager", false);
+            var page = go.AddComponent<DeviceManagerPage>();
+            var scrollRect = UiBuilder.Add<ScrollRect>(go, "Scroller");
+            ((RectTransform)scrollRect.transform).sizeDelta = new Vector2(300, 400);
+            scrollRect.content = (RectTransform)UiBuilder.Child(scrollRect.gameObject, "Content").transform;
+            Entry(scrollRect.content.gameObject);
+            page.deviceScroller = scrollRect.gameObject.AddComponent<DeviceScroller>();
+            go.SetActive(true);
+            return page;
+        }
+
+        private static List<DeviceEntry> Rows(DeviceManagerPage page)
+        {
+            var content = page.deviceScroller.GetComponent<ScrollRect>().content;
+            return Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i))
+                .Where(t => t.gameObject.activeSelf).Select(t => t.GetComponent<DeviceEntry>()).ToList();
+        }
+
+        private static string[] Names(DeviceManagerPage page)
+        {
+            return Rows(page).Select(r => r.deviceName.text).ToArray();
+        }
+
+        private static DeviceEntry Row(DeviceManagerPage page, string name)
+        {
+            return Rows(page).Single(r => r.deviceName.text == name);
+        }
+
+        // A cloned row's button starts without listeners: wire it as the scene does, then tap it.
+        private static void Tap(Button button, UnityAction handler)
+        {
+            button.onClick.RemoveAllListeners();
+            button.onClick.AddListener(handler);
+            button.onClick.Invoke();
+        }
+
+        [Fact]
+        public void ListsTheServersDevicesAndRenamesAndDeletesThem()
+        {
+            TestGame.Start();
+            var page = OpenPage();
+            try
+            {
+                TestGame.RunUntil(() => page.deviceScroller.gameObject.activeSelf);
+                string own = Application.platform.ToString();
+                Assert.Equal(new[] { "Phone", "Tablet", "Desktop", own }, Names(page));
+                Assert.True(Row(page, "Phone").androidIcon.gameObject.activeSelf);
+                Assert.True(Row(page, "Phone").buttonDelete.gameObject.activeSelf);
+                Assert.False(Row(page, own).buttonDelete.gameObject.activeSelf);
+                Assert.Equal(VikColor.BLUE, Row(page, own).deviceName.color);
+
+                var desktop = Row(page, "Desktop");
+                desktop.OnEditDeviceNameClick();
+                desktop.newName.text = "  Office PC ";
+                Tap(desktop.buttonRename, desktop.OnSubmitDeviceNameClick);
+                TestGame.RunUntil(() => Names(page).Contains("Office PC"));
+                Assert.False(desktop.editContainer.activeSelf);
+
+                var tablet = Row(page, "Tablet");
+                Tap(tablet.buttonDelete, tablet.OnDeleteDeviceClick);
+                App.instance.dialog.yesButton.onClick.Invoke();
+                TestGame.RunUntil(() => !Names(page).Contains("Tablet"));
+                Assert.Equal(new[] { "Phone", "Office PC", own }, Names(page));
+            }
+            finally
+            {
+                Object.Destroy(page.gameObject);
+            }
+        }
+
+        [Theory]
+        [InlineData("  ab  ")]
+        [InlineData("A name of thirty-three characters")]
+        public void ANameOutsideThreeToThirtyTwoCharactersIsRefused(string name)
+        {
+            TestGame.Start();
+            var row = Entry(UiBuilder.Child(null, "Devices"));
+            row.SetData(new GetDevices.UserDevice { name = "Phone", model = "Pixel 7", token = "a1f3" });
+            var dialog = App.instance.dialog;
+            try
+            {
+                row.OnEditDeviceNameClick();
+                row.newName.text = name;
+                Tap(row.buttonRename, row.OnSubmitDeviceNameClick);
+
+                Assert.True(dialog.gameObject.activeSelf);
+                Assert.Equal("The name needs 3 to 32 characters.", dialog.text.text);
+                Assert.True(row.editContainer.activeSelf);
+                Assert.True(row.buttonRename.interactable);
+            }
+            finally
+            {
+                dialog.okButton.onClick.Invoke();
+                Object.Destroy(row.transform.parent.gameObject);
+            }
+        }
+    }
+}

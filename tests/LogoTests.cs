@@ -1,0 +1,137 @@
+using System;
+using drataVio.models;
+using drataVio.models.profiles;
+using prefabs;
+using prefabs.profile;
+using scene;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace tests
+{
+    public class LogoTests
+    {
+        private static T Sized<T>(Component parent, string name, float size) where T : Component
+        {
+            var part = Parts.Child<T>(parent, name);
+            ((RectTransform)part.transform).sizeDelta = new Vector2(size, size);
+            return part;
+        }
+
+        private static NpcLogo Npc(Component parent)
+        {
+            var npc = Sized<NpcLogo>(parent, "NpcLogo", 200);
+            npc.regionShield = Parts.Child<Image>(npc, "RegionShield");
+            npc.haraldShield = Parts.Child<Image>(npc, "HaraldShield");
+            npc.targetImage = Parts.Child<Image>(npc, "Target");
+            npc.npcImage = ResourceHolder.questRewardsNamed["npc"];
+            npc.haraldImage = ResourceHolder.questRewardsNamed["harald"];
+            npc.xmasImage = ResourceHolder.questRewardsNamed["xmas"];
+            return npc;
+        }
+
+        // A Logo as its prefab holds it: one prefab per profile kind, kept under an inactive parent.
+        private static Logo Logo()
+        {
+            var prefabs = Parts.Inactive<Transform>("Prefabs");
+            var avatar = Sized<AvatarLogo>(prefabs, "AvatarLogo", 200);
+            avatar.layers = new Image[5];
+            for (int i = 0; i < 5; i++)
+            {
+                avatar.layers[i] = Parts.Child<Image>(avatar, "Layer" + i);
+            }
+            Parts.Set(avatar, "_frame", Parts.Child<Image>(avatar, "Frame"));
+            Parts.Set(avatar, "_profileImage", Parts.Child<ProfileImage>(avatar, "ProfileImage"));
+            var simple = Sized<SimpleLogo>(prefabs, "SimpleLogo", 200);
+            simple.shield = Parts.Child<Image>(simple, "Shield");
+            simple.sign = Parts.Child<Image>(simple, "Sign");
+            var logo = Parts.Inactive<Logo>("Logo");
+            ((RectTransform)logo.transform).sizeDelta = new Vector2(100, 100);
+            Parts.Set(logo, "avatarLogoPrefab", avatar);
+            Parts.Set(logo, "simpleLogoPrefab", simple);
+            Parts.Set(logo, "npcLogoPrefab", Npc(prefabs));
+            Parts.Set(logo, "button", logo.gameObject.AddComponent<Button>());
+            logo.gameObject.SetActive(true);
+            return logo;
+        }
+
+        [Fact]
+        public void LogoShowsTheProfileKindAndOpensItsProfile()
+        {
+            TestGame.Start();
+            var logo = Logo();
+            var button = logo.GetComponent<Button>();
+            var window = Parts.Window<ProfilePageController>();
+
+            logo.SetData(new User { userID = 42, image = "1.2.1.4.5.3" });
+            var avatar = logo.transform.GetChild(0).GetComponent<AvatarLogo>();
+            Assert.Equal("avatarFrame/3", avatar.Frame.sprite.name);
+            Assert.Equal(new Vector3(.5f, .5f, 1), avatar.transform.localScale);
+            button.onClick.Invoke();
+            Assert.Equal(42, Parts.Window<ProfilePageController>().userID);
+            Fullscreen.Hide();
+
+            logo.SetData(Models.group);
+            Assert.False(avatar.gameObject.activeSelf);
+            Assert.Equal(Group.LOGO_COLOR[4], logo.transform.GetChild(1).GetComponent<SimpleLogo>().shield.color);
+            button.onClick.Invoke();
+            Assert.Equal(3, Parts.Window<ProfilePageController>().groupID);
+            Fullscreen.Hide();
+
+            logo.SetData(new NpcProfile { faction = "regional" });
+            Assert.False(button.interactable);
+            UnityEngine.Object.Destroy(logo.gameObject);
+        }
+
+        [Theory]
+        [InlineData(0, true)]
+        [InlineData(42, false)]
+        public void UserLogoLinksOnlyARealUserWithLinksOn(int userID, bool profileLink)
+        {
+            TestGame.Start();
+            var logo = Logo();
+
+            logo.SetData(new User { userID = userID, image = "1.2.1.4.5.3" }, profileLink);
+
+            Assert.False(logo.GetComponent<Button>().interactable);
+            Assert.Equal(profileLink, logo.SetOnClickHandler(() => { }));
+            UnityEngine.Object.Destroy(logo.gameObject);
+        }
+
+        [Theory]
+        [InlineData("harald", "questReward/harald", true)]
+        [InlineData("frosty", "questReward/xmas", false)]
+        public void NpcLogoShowsTheFactionImageAndARegionShieldOnlyForRegions(string faction, string image, bool shield)
+        {
+            var npc = Npc(Parts.Inactive<Transform>("Npc"));
+
+            npc.SetData(new NpcProfile { faction = faction });
+
+            Assert.Equal(image, npc.targetImage.sprite.name);
+            Assert.Equal(shield, npc.regionShield.gameObject.activeSelf);
+            Assert.False(npc.haraldShield.gameObject.activeSelf);
+            Assert.Throws<NotImplementedException>(() => npc.SetData(new NpcProfile { faction = "pirates" }));
+        }
+
+        [Fact]
+        public void GroupLogoWithoutLinkIsNotClickableAndABadImageIsRefused()
+        {
+            TestGame.Start();
+            var groupLogo = Parts.Inactive<GroupLogo>("GroupLogo");
+            groupLogo.button = groupLogo.gameObject.AddComponent<Button>();
+            groupLogo.simpleLogo = Parts.Child<SimpleLogo>(groupLogo, "SimpleLogo");
+            groupLogo.simpleLogo.shield = Parts.Child<Image>(groupLogo.simpleLogo, "Shield");
+            groupLogo.simpleLogo.sign = Parts.Child<Image>(groupLogo.simpleLogo, "Sign");
+            groupLogo.gameObject.SetActive(true);
+
+            groupLogo.SetData(Models.group, false);
+
+            Assert.False(groupLogo.button.interactable);
+            Assert.Equal("logoGroupSign/2", groupLogo.simpleLogo.sign.sprite.name);
+            var bad = new Group { groupID = 3, image = "2.4" };
+            Assert.Contains("cannot parse '2.4'", Assert.Throws<ArgumentException>(() => groupLogo.SetData(bad)).Message);
+            UnityEngine.Object.Destroy(groupLogo.gameObject);
+        }
+    }
+}

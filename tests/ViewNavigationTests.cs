@@ -1,0 +1,102 @@
+using drataVio.map;
+using drataVio.town;
+using prefabs;
+using prefabs.settings;
+using scene;
+using scene.transitions;
+using UnityEngine;
+using Xunit;
+
+namespace tests
+{
+    // The view history of the running game; each test leaves the town on top, as the game starts.
+    public class ViewNavigationTests
+    {
+        private static GameController Game()
+        {
+            TestGame.Start();
+            return GameController.instance;
+        }
+
+        [Fact]
+        public void PansToTheMapAndTheBackButtonReturnsToTheTown()
+        {
+            var game = Game();
+            int restored = 0;
+
+            game.NextView(Transitions.PAN, new MapState.Default(), () => restored++);
+            Assert.False(game.town.IsActive());
+            TestGame.RunUntil(() => game.map.IsActive());
+            Assert.Equal(new Vector3(0f, 100f, 0f), game.map.cameraController.transform.localPosition);
+
+            game.OnLastViewInstantClick();
+
+            Assert.True(game.town.IsActive());
+            Assert.False(game.map.IsActive());
+            Assert.Equal(TownCameraController.STATE_DEFAULT.position, game.town.cameraController.transform.localPosition);
+            Assert.Equal(1, restored);
+        }
+
+        [Fact]
+        public void TheBackKeyClosesTheFullscreenBeforeTheWindow()
+        {
+            Game();
+            var window = UiBuilder.Instance<Window>();
+            var fullscreen = UiBuilder.Instance<Fullscreen>();
+            var testWindow = UiBuilder.Window(UiBuilder.Prefab<NoticePage>());
+            var testFullscreen = UiBuilder.Fullscreen(UiBuilder.SettingsWindow());
+            try
+            {
+                Window.Show<NoticePage>();
+                Fullscreen.Show<SettingsPageController>();
+
+                Host.PressKey(KeyCode.Escape);
+                TestGame.Frames(1);
+                Assert.False(Fullscreen.IsVisible());
+                Assert.True(Window.IsVisible());
+
+                Host.PressKey(KeyCode.Escape);
+                TestGame.Frames(1);
+                Assert.False(Window.IsVisible());
+            }
+            finally
+            {
+                UiBuilder.Restore<Window>(window);
+                UiBuilder.Restore<Fullscreen>(fullscreen);
+                Object.Destroy(testWindow.gameObject);
+                Object.Destroy(testFullscreen.gameObject);
+            }
+        }
+
+        [Fact]
+        public void BackNeverPopsTheTwoBottomEntries()
+        {
+            var game = Game();
+
+            game.ViewBackInstant();
+            Assert.True(game.town.IsActive());
+
+            // ToggleMap swaps the two bottom entries; back still stays on the map.
+            game.ToggleMap();
+            game.ViewBackInstant();
+            Assert.True(game.map.IsActive());
+            Assert.False(game.town.IsActive());
+
+            game.ToggleMap();
+            Assert.True(game.town.IsActive());
+        }
+
+        [Fact]
+        public void AStateOfTheTopStatesTypeReplacesIt()
+        {
+            var game = Game();
+
+            game.NextView(Transitions.INSTANT, new MapState.Default());
+            game.NextView(Transitions.INSTANT, new MapState.Default());
+            game.ViewBackInstant();
+
+            Assert.True(game.town.IsActive());
+            Assert.False(game.map.IsActive());
+        }
+    }
+}
