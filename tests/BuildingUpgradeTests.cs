@@ -15,10 +15,10 @@ namespace tests
         // An upgrade button as a building's panel wires it.
         private static UpgradeButton2 UpgradeButton(Building model)
         {
-            var upgrade = Parts.Inactive<UpgradeButton2>("Upgrade");
-            upgrade.button = Parts.Child<Button>(upgrade, "Button");
-            upgrade.image = Parts.Child<Image>(upgrade, "Image");
-            upgrade.label = Parts.Child<Text>(upgrade, "Label");
+            var upgrade = ScenePart.Inactive<UpgradeButton2>("Upgrade");
+            upgrade.button = ScenePart.Child<Button>(upgrade, "Button");
+            upgrade.image = ScenePart.Child<Image>(upgrade, "Image");
+            upgrade.label = ScenePart.Child<Text>(upgrade, "Label");
             upgrade.button.onClick.AddListener(() => BuildingHelper.HandleUpgrade(upgrade, model));
             upgrade.gameObject.SetActive(true);
             return upgrade;
@@ -103,8 +103,8 @@ namespace tests
         [InlineData(801, 800, true)]
         public void CostIsRedOnlyWhenTheStockIsShort(int price, int stock, bool red)
         {
-            var cost = Parts.Inactive<UpgradeResource>("Cost");
-            cost._textCosts = Parts.Child<Text>(cost, "Text");
+            var cost = ScenePart.Inactive<UpgradeResource>("Cost");
+            cost._textCosts = ScenePart.Child<Text>(cost, "Text");
 
             cost.SetValues(price, stock);
 
@@ -119,9 +119,9 @@ namespace tests
         public void ResourceNumberIsHiddenAtZeroAndRedBelowOne(int num, string text, bool shown, bool red)
         {
             TestGame.Start();
-            var resource = Parts.Inactive<ResourceEntity>("Resource");
-            resource.textNum = Parts.Child<Text>(resource, "Num");
-            resource.image = Parts.Child<Image>(resource, "Icon");
+            var resource = ScenePart.Inactive<ResourceEntity>("Resource");
+            resource.textNum = ScenePart.Child<Text>(resource, "Num");
+            resource.image = ScenePart.Child<Image>(resource, "Icon");
 
             resource.SetValue(num);
 

@@ -16,31 +16,31 @@ namespace tests
     {
         private static DeviceEntry Entry(GameObject parent)
         {
-            var row = UiBuilder.Add<DeviceEntry>(parent, "Row");
+            var row = ScenePart.Add<DeviceEntry>(parent, "Row");
             ((RectTransform)row.transform).sizeDelta = new Vector2(300, 80);
-            row.deviceName = UiBuilder.Add<Text>(row.gameObject, "Name");
-            row.description = UiBuilder.Add<Text>(row.gameObject, "Model");
-            row.editContainer = UiBuilder.Child(row.gameObject, "Edit", false);
-            row.newName = UiBuilder.Add<InputField>(row.editContainer, "NewName");
-            row.buttonRename = UiBuilder.Add<Button>(row.editContainer, "Rename");
-            row.buttonDelete = UiBuilder.Add<Button>(row.gameObject, "Delete");
-            row.editorIcon = UiBuilder.Add<Image>(row.gameObject, "Editor");
-            row.androidIcon = UiBuilder.Add<Image>(row.gameObject, "Android");
-            row.iosIcon = UiBuilder.Add<Image>(row.gameObject, "iOS");
-            row.winIcon = UiBuilder.Add<Image>(row.gameObject, "Windows");
-            row.macIcon = UiBuilder.Add<Image>(row.gameObject, "Mac");
-            row.webglIcon = UiBuilder.Add<Image>(row.gameObject, "WebGL");
+            row.deviceName = ScenePart.Add<Text>(row.gameObject, "Name");
+            row.description = ScenePart.Add<Text>(row.gameObject, "Model");
+            row.editContainer = ScenePart.Child(row.gameObject, "Edit", false);
+            row.newName = ScenePart.Add<InputField>(row.editContainer, "NewName");
+            row.buttonRename = ScenePart.Add<Button>(row.editContainer, "Rename");
+            row.buttonDelete = ScenePart.Add<Button>(row.gameObject, "Delete");
+            row.editorIcon = ScenePart.Add<Image>(row.gameObject, "Editor");
+            row.androidIcon = ScenePart.Add<Image>(row.gameObject, "Android");
+            row.iosIcon = ScenePart.Add<Image>(row.gameObject, "iOS");
+            row.winIcon = ScenePart.Add<Image>(row.gameObject, "Windows");
+            row.macIcon = ScenePart.Add<Image>(row.gameObject, "Mac");
+            row.webglIcon = ScenePart.Add<Image>(row.gameObject, "WebGL");
             return row;
         }
 
         // The subpage: a scroller 400 high over rows 80 high, so six rows, with one row as the template.
         private static DeviceManagerPage OpenPage()
         {
-            var go = UiBuilder.Child(null, "DeviceManager", false);
+            var go = ScenePart.Child(null, "DeviceManager", false);
             var page = go.AddComponent<DeviceManagerPage>();
-            var scrollRect = UiBuilder.Add<ScrollRect>(go, "Scroller");
+            var scrollRect = ScenePart.Add<ScrollRect>(go, "Scroller");
             ((RectTransform)scrollRect.transform).sizeDelta = new Vector2(300, 400);
-            scrollRect.content = (RectTransform)UiBuilder.Child(scrollRect.gameObject, "Content").transform;
+            scrollRect.content = (RectTransform)ScenePart.Child(scrollRect.gameObject, "Content").transform;
             Entry(scrollRect.content.gameObject);
             page.deviceScroller = scrollRect.gameObject.AddComponent<DeviceScroller>();
             go.SetActive(true);
@@ -112,7 +112,7 @@ namespace tests
         public void ANameOutsideThreeToThirtyTwoCharactersIsRefused(string name)
         {
             TestGame.Start();
-            var row = Entry(UiBuilder.Child(null, "Devices"));
+            var row = Entry(ScenePart.Child(null, "Devices"));
             row.SetData(new GetDevices.UserDevice { name = "Phone", model = "Pixel 7", token = "a1f3" });
             var dialog = App.instance.dialog;
             try

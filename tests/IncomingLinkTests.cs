@@ -81,7 +81,7 @@ namespace tests
         public void PushRegistrationReachesTheServerAndAClickOpensTheProfile()
         {
             TestGame.Start();
-            Parts.Window<ProfilePageController>();
+            UiBuilder.FullscreenWindow<ProfilePageController>();
             using (var printed = new Printed())
             {
                 Manager.Instance.SendRegistrationId("FCM", "reg-1");
@@ -91,7 +91,7 @@ namespace tests
             Manager.Instance.ClickNotification(new Dictionary<string, string> { { "open", "profile" }, { "userID", "42" } });
 
             Assert.True(Fullscreen.IsVisible());
-            Assert.Equal(42, Parts.Window<ProfilePageController>().userID);
+            Assert.Equal(42, UiBuilder.FullscreenWindow<ProfilePageController>().userID);
             Fullscreen.Hide();
         }
 

@@ -14,18 +14,18 @@ namespace tests
         // An inventory row as the inventory page's prefab holds it, its use button wired.
         private static InventoryItemEntry Entry(Inventory.Clazz clazz, string type)
         {
-            var entry = Parts.Inactive<InventoryItemEntry>("Entry");
-            entry.icon = Parts.Child<Image>(entry, "Icon");
-            entry.charges = Parts.Child<Text>(entry, "Charges");
-            entry.caption = Parts.Child<Text>(entry, "Caption");
-            entry.description = Parts.Child<Text>(entry, "Description");
-            entry.useButton = Parts.Child<Button>(entry, "Use");
-            entry.useButtonText = Parts.Child<Text>(entry, "UseText");
-            entry.notUsableText = Parts.Child<Text>(entry, "NotUsable");
-            entry.selectionBuilding = Parts.Child<SelectionBuilding>(entry, "Buildings");
-            entry.selectionBuilding.dropdown = Parts.Child<Dropdown>(entry.selectionBuilding, "Dropdown");
-            entry.selectionAvatarItem = Parts.Child<SelectionAvatarItem>(entry, "AvatarItems");
-            entry.selectionAvatarItem.dropdown = Parts.Child<Dropdown>(entry.selectionAvatarItem, "Dropdown");
+            var entry = ScenePart.Inactive<InventoryItemEntry>("Entry");
+            entry.icon = ScenePart.Child<Image>(entry, "Icon");
+            entry.charges = ScenePart.Child<Text>(entry, "Charges");
+            entry.caption = ScenePart.Child<Text>(entry, "Caption");
+            entry.description = ScenePart.Child<Text>(entry, "Description");
+            entry.useButton = ScenePart.Child<Button>(entry, "Use");
+            entry.useButtonText = ScenePart.Child<Text>(entry, "UseText");
+            entry.notUsableText = ScenePart.Child<Text>(entry, "NotUsable");
+            entry.selectionBuilding = ScenePart.Child<SelectionBuilding>(entry, "Buildings");
+            entry.selectionBuilding.dropdown = ScenePart.Child<Dropdown>(entry.selectionBuilding, "Dropdown");
+            entry.selectionAvatarItem = ScenePart.Child<SelectionAvatarItem>(entry, "AvatarItems");
+            entry.selectionAvatarItem.dropdown = ScenePart.Child<Dropdown>(entry.selectionAvatarItem, "Dropdown");
             entry.useButton.onClick.AddListener(entry.OnConsumeClick);
             entry.gameObject.SetActive(true);
             entry.SetData(new Inventory.Item { clazz = clazz, type = type, charges = 2 });
@@ -36,8 +36,8 @@ namespace tests
         public void UsingACoinItemAddsItsCoinsAndShowsTheReward()
         {
             TestGame.Start();
-            var overlay = Parts.Inactive<AnimatedOverlayController>("AnimatedOverlay");
-            overlay.text = Parts.Child<Text>(overlay, "Text");
+            var overlay = ScenePart.Inactive<AnimatedOverlayController>("AnimatedOverlay");
+            overlay.text = ScenePart.Child<Text>(overlay, "Text");
             AnimatedOverlayController sceneOverlay = GameController.instance.animatedOverlay;
             GameController.instance.animatedOverlay = overlay;
             int coins = Models.user.coin;

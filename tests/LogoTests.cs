@@ -14,7 +14,7 @@ namespace tests
     {
         private static T Sized<T>(Component parent, string name, float size) where T : Component
         {
-            var part = Parts.Child<T>(parent, name);
+            var part = ScenePart.Child<T>(parent, name);
             ((RectTransform)part.transform).sizeDelta = new Vector2(size, size);
             return part;
         }
@@ -22,9 +22,9 @@ namespace tests
         private static NpcLogo Npc(Component parent)
         {
             var npc = Sized<NpcLogo>(parent, "NpcLogo", 200);
-            npc.regionShield = Parts.Child<Image>(npc, "RegionShield");
-            npc.haraldShield = Parts.Child<Image>(npc, "HaraldShield");
-            npc.targetImage = Parts.Child<Image>(npc, "Target");
+            npc.regionShield = ScenePart.Child<Image>(npc, "RegionShield");
+            npc.haraldShield = ScenePart.Child<Image>(npc, "HaraldShield");
+            npc.targetImage = ScenePart.Child<Image>(npc, "Target");
             npc.npcImage = ResourceHolder.questRewardsNamed["npc"];
             npc.haraldImage = ResourceHolder.questRewardsNamed["harald"];
             npc.xmasImage = ResourceHolder.questRewardsNamed["xmas"];
@@ -34,24 +34,24 @@ namespace tests
         // A Logo as its prefab holds it: one prefab per profile kind, kept under an inactive parent.
         private static Logo Logo()
         {
-            var prefabs = Parts.Inactive<Transform>("Prefabs");
+            var prefabs = ScenePart.Inactive<Transform>("Prefabs");
             var avatar = Sized<AvatarLogo>(prefabs, "AvatarLogo", 200);
             avatar.layers = new Image[5];
             for (int i = 0; i < 5; i++)
             {
-                avatar.layers[i] = Parts.Child<Image>(avatar, "Layer" + i);
+                avatar.layers[i] = ScenePart.Child<Image>(avatar, "Layer" + i);
             }
-            Parts.Set(avatar, "_frame", Parts.Child<Image>(avatar, "Frame"));
-            Parts.Set(avatar, "_profileImage", Parts.Child<ProfileImage>(avatar, "ProfileImage"));
+            ScenePart.Set(avatar, "_frame", ScenePart.Child<Image>(avatar, "Frame"));
+            ScenePart.Set(avatar, "_profileImage", ScenePart.Child<ProfileImage>(avatar, "ProfileImage"));
             var simple = Sized<SimpleLogo>(prefabs, "SimpleLogo", 200);
-            simple.shield = Parts.Child<Image>(simple, "Shield");
-            simple.sign = Parts.Child<Image>(simple, "Sign");
-            var logo = Parts.Inactive<Logo>("Logo");
+            simple.shield = ScenePart.Child<Image>(simple, "Shield");
+            simple.sign = ScenePart.Child<Image>(simple, "Sign");
+            var logo = ScenePart.Inactive<Logo>("Logo");
             ((RectTransform)logo.transform).sizeDelta = new Vector2(100, 100);
-            Parts.Set(logo, "avatarLogoPrefab", avatar);
-            Parts.Set(logo, "simpleLogoPrefab", simple);
-            Parts.Set(logo, "npcLogoPrefab", Npc(prefabs));
-            Parts.Set(logo, "button", logo.gameObject.AddComponent<Button>());
+            ScenePart.Set(logo, "avatarLogoPrefab", avatar);
+            ScenePart.Set(logo, "simpleLogoPrefab", simple);
+            ScenePart.Set(logo, "npcLogoPrefab", Npc(prefabs));
+            ScenePart.Set(logo, "button", logo.gameObject.AddComponent<Button>());
             logo.gameObject.SetActive(true);
             return logo;
         }
@@ -62,21 +62,21 @@ namespace tests
             TestGame.Start();
             var logo = Logo();
             var button = logo.GetComponent<Button>();
-            var window = Parts.Window<ProfilePageController>();
+            var window = UiBuilder.FullscreenWindow<ProfilePageController>();
 
             logo.SetData(new User { userID = 42, image = "1.2.1.4.5.3" });
             var avatar = logo.transform.GetChild(0).GetComponent<AvatarLogo>();
             Assert.Equal("avatarFrame/3", avatar.Frame.sprite.name);
             Assert.Equal(new Vector3(.5f, .5f, 1), avatar.transform.localScale);
             button.onClick.Invoke();
-            Assert.Equal(42, Parts.Window<ProfilePageController>().userID);
+            Assert.Equal(42, UiBuilder.FullscreenWindow<ProfilePageController>().userID);
             Fullscreen.Hide();
 
             logo.SetData(Models.group);
             Assert.False(avatar.gameObject.activeSelf);
             Assert.Equal(Group.LOGO_COLOR[4], logo.transform.GetChild(1).GetComponent<SimpleLogo>().shield.color);
             button.onClick.Invoke();
-            Assert.Equal(3, Parts.Window<ProfilePageController>().groupID);
+            Assert.Equal(3, UiBuilder.FullscreenWindow<ProfilePageController>().groupID);
             Fullscreen.Hide();
 
             logo.SetData(new NpcProfile { faction = "regional" });
@@ -104,7 +104,7 @@ namespace tests
         [InlineData("frosty", "questReward/xmas", false)]
         public void NpcLogoShowsTheFactionImageAndARegionShieldOnlyForRegions(string faction, string image, bool shield)
         {
-            var npc = Npc(Parts.Inactive<Transform>("Npc"));
+            var npc = Npc(ScenePart.Inactive<Transform>("Npc"));
 
             npc.SetData(new NpcProfile { faction = faction });
 
@@ -118,11 +118,11 @@ namespace tests
         public void GroupLogoWithoutLinkIsNotClickableAndABadImageIsRefused()
         {
             TestGame.Start();
-            var groupLogo = Parts.Inactive<GroupLogo>("GroupLogo");
+            var groupLogo = ScenePart.Inactive<GroupLogo>("GroupLogo");
             groupLogo.button = groupLogo.gameObject.AddComponent<Button>();
-            groupLogo.simpleLogo = Parts.Child<SimpleLogo>(groupLogo, "SimpleLogo");
-            groupLogo.simpleLogo.shield = Parts.Child<Image>(groupLogo.simpleLogo, "Shield");
-            groupLogo.simpleLogo.sign = Parts.Child<Image>(groupLogo.simpleLogo, "Sign");
+            groupLogo.simpleLogo = ScenePart.Child<SimpleLogo>(groupLogo, "SimpleLogo");
+            groupLogo.simpleLogo.shield = ScenePart.Child<Image>(groupLogo.simpleLogo, "Shield");
+            groupLogo.simpleLogo.sign = ScenePart.Child<Image>(groupLogo.simpleLogo, "Sign");
             groupLogo.gameObject.SetActive(true);
 
             groupLogo.SetData(Models.group, false);

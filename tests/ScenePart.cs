@@ -10,7 +10,7 @@ namespace tests
     {
         public static GameObject Child(GameObject parent, string name, bool active = true)
         {
-            var go = new GameObject(name);
+            var go = new GameObject(name, typeof(RectTransform));
             if (parent != null)
             {
                 go.transform.SetParent(parent.transform, false);
@@ -22,6 +22,17 @@ namespace tests
         public static T Add<T>(GameObject parent, string name, bool active = true) where T : Component
         {
             return Child(parent, name, active).AddComponent<T>();
+        }
+
+        // A component on a new inactive root object (a prefab), so that its fields can be filled before Awake.
+        public static T Inactive<T>(string name) where T : Component
+        {
+            return Add<T>(null, name, false);
+        }
+
+        public static T Child<T>(Component parent, string name) where T : Component
+        {
+            return Add<T>(parent.gameObject, name);
         }
 
         // Fills a private serialized field, as the scene file does.

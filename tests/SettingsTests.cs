@@ -18,23 +18,23 @@ namespace tests
         private static void Labels(ASetting row, string settingName)
         {
             row.settingName = settingName;
-            row.icon = UiBuilder.Add<Image>(row.gameObject, "Icon");
-            row.label = UiBuilder.Add<Text>(row.gameObject, "Label");
-            row.hint = UiBuilder.Add<Text>(row.gameObject, "Hint");
+            row.icon = ScenePart.Add<Image>(row.gameObject, "Icon");
+            row.label = ScenePart.Add<Text>(row.gameObject, "Label");
+            row.hint = ScenePart.Add<Text>(row.gameObject, "Hint");
         }
 
         private static RangeSetting VolumeRow<T>(string settingName, int stored) where T : AAudioSetting
         {
             TestGame.Start();
             DataStore.SetInt("setting." + settingName, stored);
-            var go = UiBuilder.Child(null, settingName, false);
+            var go = ScenePart.Child(null, settingName, false);
             var row = go.AddComponent<RangeSetting>();
             Labels(row, settingName);
-            row.up = UiBuilder.Add<Button>(go, "Up");
-            row.down = UiBuilder.Add<Button>(go, "Down");
-            row.toggle = UiBuilder.Add<Button>(go, "Mute");
-            row.display = UiBuilder.Add<Text>(go, "Display");
-            row.off = UiBuilder.Add<Image>(go, "Off");
+            row.up = ScenePart.Add<Button>(go, "Up");
+            row.down = ScenePart.Add<Button>(go, "Down");
+            row.toggle = ScenePart.Add<Button>(go, "Mute");
+            row.display = ScenePart.Add<Text>(go, "Display");
+            row.off = ScenePart.Add<Image>(go, "Off");
             row.model = go.AddComponent<T>();
             row.up.onClick.AddListener(row.OnButtonUpClick);
             row.down.onClick.AddListener(row.OnButtonDownClick);
@@ -122,12 +122,12 @@ namespace tests
         public void TheMusicToggleSwitchesMusicOffAndOn()
         {
             TestGame.Start();
-            var go = UiBuilder.Child(null, "MusicToggle", false);
+            var go = ScenePart.Child(null, "MusicToggle", false);
             var row = go.AddComponent<ToggleSetting>();
             Labels(row, "music");
-            row.toggle = UiBuilder.Add<Button>(go, "Toggle");
-            row.on = UiBuilder.Add<Image>(go, "On");
-            row.off = UiBuilder.Add<Image>(go, "Off");
+            row.toggle = ScenePart.Add<Button>(go, "Toggle");
+            row.on = ScenePart.Add<Image>(go, "On");
+            row.off = ScenePart.Add<Image>(go, "Off");
             go.AddComponent<GenericToggleSetting>().toggle = row;
             row.toggle.onClick.AddListener(row.OnToggleClick);
             go.SetActive(true);
@@ -157,11 +157,11 @@ namespace tests
         {
             TestGame.Start();
             DataStore.SetString("language", "en");
-            var go = UiBuilder.Child(null, "Language", false);
+            var go = ScenePart.Child(null, "Language", false);
             var row = go.AddComponent<LanguageSetting>();
-            row.label = UiBuilder.Add<Text>(go, "Label");
-            row.hint = UiBuilder.Add<Text>(go, "Hint");
-            row.languages = UiBuilder.Add<Dropdown>(go, "Languages");
+            row.label = ScenePart.Add<Text>(go, "Label");
+            row.hint = ScenePart.Add<Text>(go, "Hint");
+            row.languages = ScenePart.Add<Dropdown>(go, "Languages");
             row.languages.onValueChanged.AddListener(row.OnValueChanged);
             go.SetActive(true);
             return row;
@@ -239,10 +239,10 @@ namespace tests
         public void TheListRowShowsItsValuesSpriteAndCallsOnlyTheLatestHandler()
         {
             TestGame.Start();
-            var go = UiBuilder.Child(null, "List", false);
+            var go = ScenePart.Child(null, "List", false);
             var row = go.AddComponent<ListSetting>();
             Labels(row, "quality");
-            row.listbox = UiBuilder.Add<ListBox>(go, "ListBox");
+            row.listbox = ScenePart.Add<ListBox>(go, "ListBox");
             var low = new Sprite();
             var high = new Sprite();
             row.listbox.sprites = new[] { low, high };

@@ -15,18 +15,18 @@ namespace tests
     {
         private static AShopPage Page(Shop shop, string key)
         {
-            var page = Parts.Child<AShopPage>(shop, key);
-            Parts.Set(page, "_key", key);
+            var page = ScenePart.Child<AShopPage>(shop, key);
+            ScenePart.Set(page, "_key", key);
             return page;
         }
 
         // A skin tile as the skins page holds it, its button wired to OnClick.
         private static ShopItemSkin Tile(Component page)
         {
-            var tile = Parts.Child<ShopItemSkin>(page, "Knight");
-            tile.highlightImage = Parts.Child<Image>(tile, "Highlight");
-            tile.nameText = Parts.Child<Text>(tile, "Name");
-            tile.priceText = Parts.Child<Text>(tile, "Price");
+            var tile = ScenePart.Child<ShopItemSkin>(page, "Knight");
+            tile.highlightImage = ScenePart.Child<Image>(tile, "Highlight");
+            tile.nameText = ScenePart.Child<Text>(tile, "Name");
+            tile.priceText = ScenePart.Child<Text>(tile, "Price");
             tile.gameObject.AddComponent<Button>().onClick.AddListener(tile.OnClick);
             tile.Init(new SkinItemModel(Models.con.skinItems["knight"]));
             return tile;
@@ -36,12 +36,12 @@ namespace tests
         public void PageShowsItsTilesAndATappedTileFillsTheDetails()
         {
             TestGame.Start();
-            var shop = Parts.Inactive<Shop>("Shop");
-            shop.actionLabel = Parts.Child<Text>(shop, "ActionLabel");
-            shop.actionIconLabel = Parts.Child<Text>(shop, "ActionIconLabel");
-            shop.description = Parts.Child<Text>(shop, "Description");
-            shop.actionIcon = Parts.Child<Image>(shop, "ActionIcon");
-            shop.actionButton = Parts.Child<Button>(shop, "Action");
+            var shop = ScenePart.Inactive<Shop>("Shop");
+            shop.actionLabel = ScenePart.Child<Text>(shop, "ActionLabel");
+            shop.actionIconLabel = ScenePart.Child<Text>(shop, "ActionIconLabel");
+            shop.description = ScenePart.Child<Text>(shop, "Description");
+            shop.actionIcon = ScenePart.Child<Image>(shop, "ActionIcon");
+            shop.actionButton = ScenePart.Child<Button>(shop, "Action");
             shop.pages = new[] { Page(shop, "coins"), Page(shop, "skins") };
             var first = Tile(shop.pages[1]);
             var second = Tile(shop.pages[1]);

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Reflection;
 using prefabs;
 using prefabs.settings;
@@ -11,22 +13,6 @@ namespace tests
     // while a test runs (their Awake takes the static instance; Restore gives it back).
     public static class UiBuilder
     {
-        public static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            if (parent != null)
-            {
-                go.transform.SetParent(parent.transform, false);
-            }
-            go.SetActive(active);
-            return go;
-        }
-
-        public static T Add<T>(GameObject parent, string name, bool active = true) where T : Component
-        {
-            return Child(parent, name, active).AddComponent<T>();
-        }
-
         // The first child of parent that holds a T.
         public static T Find<T>(GameObject parent) where T : Component
         {
@@ -41,20 +27,14 @@ namespace tests
             return null;
         }
 
-        // A prefab: an inactive root object.
-        public static T Prefab<T>() where T : Component
-        {
-            return Add<T>(null, typeof(T).Name, false);
-        }
-
         public static Window Window(params Page[] pages)
         {
-            var go = Child(null, "TestWindow", false);
+            var go = ScenePart.Child(null, "TestWindow", false);
             var window = go.AddComponent<Window>();
-            window.titleText = Add<Text>(go, "Title");
-            window.content = Child(go, "Content");
-            window.hudSteady = Add<HudSteady>(go, "HudSteady");
-            window.hudSteady.image = Add<Image>(window.hudSteady.gameObject, "Image");
+            window.titleText = ScenePart.Add<Text>(go, "Title");
+            window.content = ScenePart.Child(go, "Content");
+            window.hudSteady = ScenePart.Add<HudSteady>(go, "HudSteady");
+            window.hudSteady.image = ScenePart.Add<Image>(window.hudSteady.gameObject, "Image");
             window.pages = pages;
             go.SetActive(true);
             return window;
@@ -62,9 +42,9 @@ namespace tests
 
         public static Fullscreen Fullscreen(params FullscreenWindow[] windows)
         {
-            var go = Child(null, "TestFullscreen", false);
+            var go = ScenePart.Child(null, "TestFullscreen", false);
             var fullscreen = go.AddComponent<Fullscreen>();
-            fullscreen.content = Child(go, "Content");
+            fullscreen.content = ScenePart.Child(go, "Content");
             fullscreen.windows = windows;
             go.SetActive(true);
             return fullscreen;
@@ -73,14 +53,26 @@ namespace tests
         // The settings window prefab: its navigation shows the settings subpage, then the audio one.
         public static SettingsPageController SettingsWindow()
         {
-            var window = Prefab<SettingsPageController>();
+            var window = ScenePart.Inactive<SettingsPageController>("Settings");
             window.navigation = window.gameObject.AddComponent<FullscreenSubpageNavigation>();
-            window.navigation.title = Add<Text>(window.gameObject, "Title");
+            window.navigation.title = ScenePart.Add<Text>(window.gameObject, "Title");
             window.navigation.subpages = new AFullscreenSubpage[]
             {
-                Add<SettingsPage>(window.gameObject, "Settings"), Add<AudioPage>(window.gameObject, "Audio")
+                ScenePart.Add<SettingsPage>(window.gameObject, "Settings"), ScenePart.Add<AudioPage>(window.gameObject, "Audio")
             };
             return window;
+        }
+
+        // The Fullscreen window of type T: the example's scene holds no prefab of it, so one is added as the
+        // scene would hold it. Once shown, the window is the instance under the Fullscreen's content.
+        public static T FullscreenWindow<T>() where T : FullscreenWindow
+        {
+            var windows = ScenePart.Get<Dictionary<Type, FullscreenWindow>>(Instance<Fullscreen>(), "_windows");
+            if (!windows.ContainsKey(typeof(T)))
+            {
+                windows.Add(typeof(T), ScenePart.Inactive<T>(typeof(T).Name));
+            }
+            return (T)windows[typeof(T)];
         }
 
         public static object Instance<T>()

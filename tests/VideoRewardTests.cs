@@ -14,11 +14,11 @@ namespace tests
         public void CoinTileTapPlaysTheVideoAndTheClaimAddsTheCoins()
         {
             TestGame.Start();
-            var tile = Parts.Inactive<AdsCoin>("AdsCoin");
-            var button = Parts.Child<Button>(tile, "Button");
-            var amount = Parts.Child<Text>(tile, "Amount");
-            Parts.Set(tile, "button", button);
-            Parts.Set(tile, "amount", amount);
+            var tile = ScenePart.Inactive<AdsCoin>("AdsCoin");
+            var button = ScenePart.Child<Button>(tile, "Button");
+            var amount = ScenePart.Child<Text>(tile, "Amount");
+            ScenePart.Set(tile, "button", button);
+            ScenePart.Set(tile, "amount", amount);
             tile.gameObject.SetActive(true);
             tile.Refresh();
             Assert.True(tile.gameObject.activeSelf);
@@ -45,16 +45,16 @@ namespace tests
         public void BoostTilesShowOneHourAndHideWhileTheirBoostRuns()
         {
             TestGame.Start();
-            var rank = Parts.Inactive<AdsRankBoost>("AdsRankBoost");
-            var sales = Parts.Inactive<AdsSalesBoost>("AdsSalesBoost");
+            var rank = ScenePart.Inactive<AdsRankBoost>("AdsRankBoost");
+            var sales = ScenePart.Inactive<AdsSalesBoost>("AdsSalesBoost");
             var texts = new System.Collections.Generic.List<Text>();
             foreach (var tile in new UnityEngine.MonoBehaviour[] { rank, sales })
             {
-                Parts.Set(tile, "button", Parts.Child<Button>(tile, "Button"));
-                texts.Add(Parts.Child<Text>(tile, "Header"));
-                Parts.Set(tile, "header", texts[texts.Count - 1]);
-                texts.Add(Parts.Child<Text>(tile, "Duration"));
-                Parts.Set(tile, "duration", texts[texts.Count - 1]);
+                ScenePart.Set(tile, "button", ScenePart.Child<Button>(tile, "Button"));
+                texts.Add(ScenePart.Child<Text>(tile, "Header"));
+                ScenePart.Set(tile, "header", texts[texts.Count - 1]);
+                texts.Add(ScenePart.Child<Text>(tile, "Duration"));
+                ScenePart.Set(tile, "duration", texts[texts.Count - 1]);
                 tile.gameObject.SetActive(true);
             }
             Assert.Equal("+ 01h 00m", texts[1].text);

@@ -43,7 +43,7 @@ namespace tests
             Game();
             var window = UiBuilder.Instance<Window>();
             var fullscreen = UiBuilder.Instance<Fullscreen>();
-            var testWindow = UiBuilder.Window(UiBuilder.Prefab<NoticePage>());
+            var testWindow = UiBuilder.Window(ScenePart.Inactive<NoticePage>("Notice"));
             var testFullscreen = UiBuilder.Fullscreen(UiBuilder.SettingsWindow());
             try
             {

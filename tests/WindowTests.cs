@@ -23,8 +23,8 @@ namespace tests
             TestGame.Start();
             var toggle = GameController.instance.switcher.toggle;
             var scene = UiBuilder.Instance<Window>();
-            var window = UiBuilder.Window(UiBuilder.Prefab<NoticePage>());
-            var close = UiBuilder.Add<UnityEngine.UI.Button>(window.gameObject, "Close");
+            var window = UiBuilder.Window(ScenePart.Inactive<NoticePage>("Notice"));
+            var close = ScenePart.Add<UnityEngine.UI.Button>(window.gameObject, "Close");
             close.onClick.AddListener(window.OnCloseClick);
             try
             {
