@@ -16,7 +16,7 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions options) => Host.tickers.Add(() =>
         {
-            options?.resultCallback?.Invoke(ShowResult.Finished);
+            options.resultCallback(ShowResult.Finished);
             return true;
         });
     }

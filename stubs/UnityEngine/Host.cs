@@ -99,39 +99,6 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
-        // Raises OnApplicationPause(paused) on every running script, as the device does when the app is put aside.
-        public static void Pause(bool paused)
-        {
-            foreach (var b in behaviours.ToArray().Where(b => b.live))
-            {
-                Call(b, "OnApplicationPause", paused);
-            }
-        }
-
-        public static void Reset()
-        {
-            DestroyRoots(go => true);
-            behaviours.Clear();
-            coroutines.Clear();
-            invokes.Clear();
-            pendingDestroy.Clear();
-            tickers.Clear();
-            scenes.Clear();
-            keys.Clear();
-            _pressed.Clear();
-            frame = 0;
-            Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0;
-            quitRequested = false;
-        }
-
-        internal static void DestroyRoots(Func<GameObject, bool> which)
-        {
-            foreach (var go in objects.Where(go => go.transform.parent is null && which(go)).ToArray())
-            {
-                DestroyNow(go);
-            }
-        }
-
         internal static void DestroyNow(Object o)
         {
             switch (o)

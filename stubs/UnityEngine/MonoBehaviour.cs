@@ -41,7 +41,7 @@ namespace UnityEngine
             {
                 Host.coroutines.RemoveAll(co => co.owner == this);
             }
-            var want = !destroyed && isActiveAndEnabled;
+            var want = isActiveAndEnabled;
             if (want == live)
             {
                 return;
@@ -116,9 +116,6 @@ namespace UnityEngine
                     case WaitForSeconds w:
                         var until = Time.time + w.seconds;
                         wait = () => Time.time >= until;
-                        return;
-                    case Coroutine other:
-                        wait = () => other.done;
                         return;
                     case AsyncOperation op:
                         wait = () => op.isDone;

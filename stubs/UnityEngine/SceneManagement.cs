@@ -1,5 +1,6 @@
 // Plain stand-in of the Unity engine: UnityEngine.SceneManagement.SceneManager.LoadSceneAsync and AsyncOperation.
 // A scene is built by the builder the host registered under its name.
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -26,7 +27,10 @@ namespace UnityEngine.SceneManagement
                     op.progress = Mathf.Min(0.9f, op.progress + 0.3f);
                     return false;
                 }
-                Host.DestroyRoots(go => !go.keepOnLoad);
+                foreach (var go in Host.objects.Where(go => go.transform.parent is null && !go.keepOnLoad).ToArray())
+                {
+                    Host.DestroyNow(go);
+                }
                 if (Host.scenes.TryGetValue(sceneName, out var build))
                 {
                     build();

@@ -12,7 +12,7 @@ namespace UnityEngine
         internal Quaternion localRotationValue = Quaternion.identity;
         internal Vector3 localScaleValue = Vector3.one;
 
-        public Transform root => parentValue is null ? this : parentValue.root;
+        internal Transform root => parentValue is null ? this : parentValue.root;
 
         internal Vector3 lossyScale => parentValue is null ? localScaleValue : Vector3.Scale(parentValue.lossyScale, localScaleValue);
 
