@@ -24,7 +24,6 @@ namespace prefabs
             public string text;
             public Sound sound;
             public ATutorialStep step;
-            public int battleID;
         }
 
         public void RegisterEvents()
@@ -90,10 +89,9 @@ namespace prefabs
             AddFeedbackMessage(Models.i18n.Get("feedback.newsFlash"), Sound.NEW_MESSAGE);
         }
 
-        // Battle ids start at 1; other entries hold 0.
+        // No battle report is queued in this stream, so there is none to discard.
         public void DiscardBattleReport(int battleID)
         {
-            _queue.RemoveAll(e => e.battleID == battleID);
         }
 
         private void ShowEntry(Entry entry)

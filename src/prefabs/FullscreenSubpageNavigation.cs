@@ -4,25 +4,19 @@ using UnityEngine.UI;
 
 namespace prefabs
 {
-    // The subpages of a fullscreen window; one is shown at a time, with its title.
+    // The subpages of a fullscreen window; the first is shown, with its title (nothing switches to another).
     public class FullscreenSubpageNavigation : MonoBehaviour
     {
         public Text title;
         public AFullscreenSubpage[] subpages;
 
-        private AFullscreenSubpage _current;
-
         public void ShowCurrent()
         {
-            if (_current == null)
-            {
-                _current = subpages[0];
-            }
             foreach (AFullscreenSubpage subpage in subpages)
             {
-                subpage.SetActive(subpage == _current);
+                subpage.SetActive(subpage == subpages[0]);
             }
-            title.text = _current.GetTitle();
+            title.text = subpages[0].GetTitle();
         }
     }
 }

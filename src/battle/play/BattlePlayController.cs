@@ -6,10 +6,8 @@ namespace battle.play {
 	/// The view of a running battle.
 	/// </summary>
 	public class BattlePlayController : MonoBehaviour {
-		private GetBattleInfo.Result _battle;
-
+		// GetBattleInfo.Result holds no battle data to show.
 		public void SetData(GetBattleInfo.Result result) {
-			_battle = result;
 		}
 	}
 }

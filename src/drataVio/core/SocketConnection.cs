@@ -80,7 +80,6 @@ namespace drataVio.core
         private static readonly ConcurrentQueue<Action> _mainThreadQueue = new ConcurrentQueue<Action>();
         private static readonly Dictionary<int, PendingRequest> _pending = new Dictionary<int, PendingRequest>();
         private static ClientWebSocket _socket;
-        private static bool _connected;
         private static Task _sending = Task.CompletedTask;
         private static Promise _initPromise;
         private static int _lastID;
@@ -135,10 +134,10 @@ namespace drataVio.core
             return _socket != null && _socket.State == WebSocketState.Open;
         }
 
-        // Open, and the main thread has seen it open.
+        // An open socket takes sends at once.
         public static bool IsConnected()
         {
-            return _connected && IsOpen();
+            return IsOpen();
         }
 
         public static void SendHttpRequest<T>(RequestAction<T> action, Action<HttpSocketResponse> onResponse)
@@ -209,7 +208,6 @@ namespace drataVio.core
             {
                 return;
             }
-            _connected = true;
             Promise promise = _initPromise;
             _initPromise = null;
             if (promise != null)
@@ -222,10 +220,6 @@ namespace drataVio.core
         private static void OnClosed(ClientWebSocket socket)
         {
             socket.Dispose();
-            if (socket == _socket)
-            {
-                _connected = false;
-            }
             foreach (KeyValuePair<int, PendingRequest> pending in new List<KeyValuePair<int, PendingRequest>>(_pending))
             {
                 if (pending.Value.socket == socket)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using drataVio.core;
 using models;
 using prefabs;
@@ -29,11 +30,7 @@ namespace scene.ui
         private void Awake()
         {
             _instance = this;
-            _renderUnits = new Dictionary<string, RenderUnit>();
-            foreach (RenderUnit unit in renderUnits)
-            {
-                _renderUnits.Add(unit.unitType, unit);
-            }
+            _renderUnits = renderUnits.ToDictionary(u => u.unitType);
         }
 
         public static void EnableRenderUnits(bool enabled)

@@ -3,17 +3,15 @@ using UnityEngine;
 namespace town.environment
 {
     /// <summary>
-    /// Gathers the renderers of the active children into one batch, so a group of buildings or
-    /// decorations draws as one mesh. Combine runs again after children are shown or hidden.
+    /// Combines the meshes of the active children, so a group of buildings or decorations draws as
+    /// one; Combine runs again after children are shown or hidden. Nothing is rendered here, so it
+    /// logs how many renderers it would combine.
     /// </summary>
     public class MeshCombiner : MonoBehaviour
     {
-        private Renderer[] _combined = new Renderer[0];
-
         public void Combine()
         {
-            _combined = GetComponentsInChildren<Renderer>();
-            Debug.Log(name + ": combined " + _combined.Length + " meshes");
+            Debug.Log(name + ": combined " + GetComponentsInChildren<Renderer>().Length + " meshes");
         }
     }
 }

@@ -9,9 +9,8 @@ namespace drataVio.core.actions
 
         public InitApp()
         {
-            DeviceIdentifier device = DeviceIdentifier.Get();
-            token = device.GetToken();
-            platform = device.GetPlatformName();
+            token = App.instance.deviceIdentifier.GetToken();
+            platform = App.instance.deviceIdentifier.GetPlatformName();
         }
     }
 }

@@ -17,10 +17,7 @@ namespace prefabs.ui.hud
         // The switch is offered only while no window covers the view.
         public static void MaybeToggle()
         {
-            if (_instance)
-            {
-                _instance.toggle.SetActive(!Window.IsVisible() && !Fullscreen.IsVisible());
-            }
+            _instance.toggle.SetActive(!Window.IsVisible() && !Fullscreen.IsVisible());
         }
     }
 }
