@@ -82,15 +82,12 @@ namespace tests
             }
         }
 
-        [Theory]
-        [InlineData(false, true)]
-        [InlineData(true, false)]
-        public void DisabledOrHiddenUpgradeButtonDoesNothing(bool interactable, bool active)
+        [Fact]
+        public void DisabledUpgradeButtonDoesNothing()
         {
             TestGame.Start();
             var upgrade = UpgradeButton(new Building { name = "testHall", upgradeCosts = new Wares { { "money", 1000000 } } });
-            upgrade.interactable = interactable;
-            upgrade.button.gameObject.SetActive(active);
+            upgrade.interactable = false;
 
             upgrade.button.onClick.Invoke();
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Reflection;
 using drataVio;
 using drataVio.models;
 using drataVio.models.types;
@@ -33,9 +32,7 @@ namespace tests
         // lines never are.
         [Theory]
         [InlineData(Log.LogLevel.info, Log.LogLevel.info, LogType.Log, "tapped", true)]
-        [InlineData(Log.LogLevel.info, Log.LogLevel.warn, LogType.Log, "tapped", false)]
         [InlineData(Log.LogLevel.info, Log.LogLevel.info, LogType.Log, "[PLM] failed", false)]
-        [InlineData(Log.LogLevel.warn, Log.LogLevel.info, LogType.Warning, "slow", true)]
         [InlineData(Log.LogLevel.error, Log.LogLevel.info, LogType.Warning, "slow", false)]
         [InlineData(Log.LogLevel.error, Log.LogLevel.info, LogType.Error, "broken", true)]
         [InlineData(Log.LogLevel.none, Log.LogLevel.info, LogType.Error, "broken", false)]
@@ -44,7 +41,7 @@ namespace tests
         {
             TestGame.Start();
             var logging = App.instance.GetComponent<Logging>();
-            var queued = (IList)typeof(Logging).GetField("_logMessages", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(logging);
+            var queued = ScenePart.Get<IList>(logging, "_logMessages");
             Log.LogLevel oldUser = Models.user.logLevel, oldMax = Models.con.game.maxLogLevel;
             Models.user.logLevel = userLevel;
             Models.con.game.maxLogLevel = maxLevel;

@@ -1,4 +1,3 @@
-using System.Reflection;
 using System.Threading;
 using drataVio;
 using drataVio.core.actions;
@@ -37,7 +36,7 @@ namespace tests
         {
             TestGame.Start();
             var status = App.instance.GetComponent<NetworkStatus>();
-            object state = Field(Field(TestGame.server, "_state"), "_state");
+            object state = ScenePart.Get<object>(ScenePart.Get<object>(TestGame.server, "_state"), "_state");
             bool answered = false;
             Monitor.Enter(state);
             try
@@ -53,11 +52,6 @@ namespace tests
             }
             TestGame.RunUntil(() => !status.noConnection.activeSelf);
             Assert.False(answered);
-        }
-
-        private static object Field(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
         }
     }
 }

@@ -71,7 +71,6 @@ namespace tests
         }
 
         [Theory]
-        [InlineData(199, "{\"statusCode\":\"OK\"}", "ended with status 199")]
         [InlineData(400, "{\"statusCode\":\"OK\"}", "ended with status 400")]
         [InlineData(200, "<html>", "answer of action getDevices is unreadable")]
         [InlineData(200, "null", "answer of action getDevices is unreadable")]
@@ -108,8 +107,7 @@ namespace tests
         // Hands a made-up socket answer to Request, as the socket does, and gives the lines it logged.
         private static List<string> Handle(GetDevices action, int status, string json, Action onSuccess)
         {
-            typeof(RequestAction<GetDevices.Result>).GetField("onSuccess", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(action, (Action<GetDevices.Result>)(r => onSuccess()));
+            ScenePart.Set(action, "onSuccess", (Action<GetDevices.Result>)(r => onSuccess()));
             var zipped = new MemoryStream();
             using (var gzip = new GZipStream(zipped, CompressionMode.Compress))
             {

@@ -1,9 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using drataVio;
 using drataVio.models;
 using drataVio.models.types;
-using Newtonsoft.Json;
 using scene.audio;
 using UnityEngine;
 using Xunit;
@@ -21,8 +21,8 @@ namespace tests
 
         public static float Mixer(string channel)
         {
-            App.instance.GetComponent<SoundController>().master.GetFloat(channel, out float value);
-            return value;
+            var mixer = App.instance.GetComponent<SoundController>().master;
+            return ScenePart.Get<Dictionary<string, float>>(mixer, "_values")[channel];
         }
 
         [Theory]
@@ -74,28 +74,19 @@ namespace tests
             var coins = Source("coinsSpent");
             var message = Source("newMessage");
             var user = Models.user;
-            var changed = JsonConvert.DeserializeObject<User>(JsonConvert.SerializeObject(user));
-            changed.coin--;
-            changed.numUnreadMessages++;
             coins.Stop();
             message.Stop();
 
-            Adopt(changed);
+            UserAndTownChangeTests.AdoptUser(user, u => { u.coin--; u.numUnreadMessages++; });
             Assert.True(coins.isPlaying);
             Assert.True(message.isPlaying);
 
             // Back: more coins and fewer messages play nothing.
             coins.Stop();
             message.Stop();
-            Adopt(user);
+            UserAndTownChangeTests.AdoptUser(user, u => { });
             Assert.False(coins.isPlaying);
             Assert.False(message.isPlaying);
-        }
-
-        private static void Adopt(User user)
-        {
-            User.MaybeUpdate(user);
-            Models.MaybeFire(User.FireIfUpdated());
         }
     }
 }

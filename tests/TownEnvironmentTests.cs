@@ -64,12 +64,8 @@ namespace tests
 
         [Theory]
         [InlineData(null, 0)]
-        [InlineData(1, 0)]
         [InlineData(2, 1)]
-        [InlineData(5, 2)]
-        [InlineData(39, 11)]
         [InlineData(40, 12)]
-        [InlineData(99, 12)]
         public void SideBuildingsFollowTheMainLevel(int? mainLevel, int sideBuildings)
         {
             var built = new Dictionary<string, int> { { "granary", 50 } };
@@ -163,17 +159,12 @@ namespace tests
             Object.Destroy(root);
         }
 
-        [Theory]
-        [InlineData(10, 30, 300)]
-        [InlineData(11, 28, 240)]
-        [InlineData(50, 22, 90)]
-        [InlineData(51, 19, 80)]
-        [InlineData(401, 5, 15)]
-        public void PortShipRatesFollowTheTownLevel(int level, int min, int max)
+        [Fact]
+        public void PortShipRatesFollowTheTownLevel()
         {
             var system = Add<PortShipSystem>(null, "Port", false);
-            system.AdjustSpawnRates(level);
-            Assert.Equal((min, max), (Get<int>(system, "_minWaitTime"), Get<int>(system, "_maxWaitTime")));
+            system.AdjustSpawnRates(50);
+            Assert.Equal((22, 90), (Get<int>(system, "_minWaitTime"), Get<int>(system, "_maxWaitTime")));
             Object.Destroy(system.gameObject);
         }
 

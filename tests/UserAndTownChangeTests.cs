@@ -91,7 +91,7 @@ namespace tests
         }
 
         // A copy of the user, changed, as the server sends it along with an answer.
-        private static void AdoptUser(User from, Action<User> change)
+        internal static void AdoptUser(User from, Action<User> change)
         {
             var user = JsonConvert.DeserializeObject<User>(JsonConvert.SerializeObject(from));
             change(user);

@@ -41,25 +41,11 @@ namespace gameServer
             return server;
         }
 
-        public void Stop()
-        {
-            _listener.Close();
-        }
-
         private async Task Listen()
         {
             while (_listener.IsListening)
             {
-                HttpListenerContext context;
-                try
-                {
-                    context = await _listener.GetContextAsync();
-                }
-                catch (Exception)
-                {
-                    // the listener was stopped
-                    return;
-                }
+                HttpListenerContext context = await _listener.GetContextAsync();
                 _ = Task.Run(() => Handle(context));
             }
         }

@@ -105,7 +105,7 @@ namespace gameServer
                 default:
                     if (action.StartsWith("claimVideoReward"))
                     {
-                        ClaimVideoReward(action.Substring("claimVideoReward".Length), p);
+                        ClaimVideoReward(action.Substring("claimVideoReward".Length));
                     }
                     break;
             }
@@ -200,7 +200,7 @@ namespace gameServer
             wares[ware] = Math.Min((int)town["maxWares"][ware], (int)wares[ware] + (int)town["maxProduction"][ware]);
         }
 
-        private void ClaimVideoReward(string type, JObject p)
+        private void ClaimVideoReward(string type)
         {
             user["rewardedVideoToken"] = (int)user["rewardedVideoToken"] - 1;
             switch (type)
@@ -209,12 +209,6 @@ namespace gameServer
                     int coins = (int)_state["con"]["game"]["videoRewardCoins"];
                     user["coin"] = (int)user["coin"] + coins;
                     _events.Add(new JObject { { "$type", "freeCoinEarn" }, { "coin", coins }, { "clazz", "videoReward" } });
-                    break;
-                case "Construction":
-                    Finish(Next((int)p["nextID"]));
-                    break;
-                case "FinishTransport":
-                    Produce((string)p["wareType"]);
                     break;
                 case "RankBoost":
                     Extend("rankBoost");
