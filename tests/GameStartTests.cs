@@ -1,7 +1,9 @@
 using drataVio;
+using drataVio.core;
 using drataVio.core.actions;
 using drataVio.models;
 using scene;
+using UnityEngine;
 using Xunit;
 
 namespace tests
@@ -30,6 +32,22 @@ namespace tests
             new GetDevices().Run(r => answered = true);
             TestGame.RunUntil(() => answered);
             Assert.Equal(0, Models.user.numUnreadBattles);
+        }
+
+        // Put aside, the app closes its socket; back, the next request opens it again and is answered.
+        [Fact]
+        public void PauseClosesTheSocketAndTheNextRequestReopensIt()
+        {
+            TestGame.Start();
+
+            Host.Pause(true);
+            TestGame.RunUntil(() => !SocketConnection.IsOpen());
+            Host.Pause(false);
+            bool answered = false;
+            new GetDevices().Run(r => answered = true);
+            TestGame.RunUntil(() => answered);
+
+            Assert.True(SocketConnection.IsOpen());
         }
     }
 }

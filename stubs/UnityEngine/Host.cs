@@ -99,6 +99,15 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
+        // Raises OnApplicationPause(paused) on every running script, as the device does when the app is put aside.
+        public static void Pause(bool paused)
+        {
+            foreach (var b in behaviours.ToArray().Where(b => b.live))
+            {
+                Call(b, "OnApplicationPause", paused);
+            }
+        }
+
         internal static void DestroyNow(Object o)
         {
             switch (o)
