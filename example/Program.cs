@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using drataVio;
 using UnityEngine;
 
 namespace example
@@ -20,6 +21,7 @@ namespace example
             };
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-example");
             Scenes.BuildApp();
+            App.readyPromise.Then(() => UnityEngine.Debug.Log("app ready")).Done();
             var clock = Stopwatch.StartNew();
             var last = 0.0;
             while (!stop && !Host.quitRequested)

@@ -15,6 +15,7 @@ namespace drataVio
         public LoadingScreen loadingScreen;
 
         private AsyncOperation _loading;
+        private float _reported;
 
         /// <summary>
         /// This object (the app's root, with the loading screen under it) stays when the game scene
@@ -28,6 +29,11 @@ namespace drataVio
             _loading.allowSceneActivation = false;
             return App.promiseTimer.WaitUntil(t =>
             {
+                if (_loading.progress != _reported)
+                {
+                    _reported = _loading.progress;
+                    Debug.Log("loading game scene: " + _reported.ToString("P0"));
+                }
                 loadingScreen.SetProgress(_loading.progress);
                 return _loading.progress >= 0.9f;
             });

@@ -99,6 +99,7 @@ namespace prefabs
             _queue.Remove(entry);
             _current = entry;
             text.text = entry.text;
+            UnityEngine.Debug.Log("feedback: " + entry.text);
             panel.SetActive(true);
             if (entry.sound != null)
             {

@@ -15,6 +15,7 @@ namespace scene {
         /// </summary>
         public void Run() {
             GameController.instance.Register();
+            Debug.Log("game start: listeners registered, sending initApp");
             new InitApp().Run();
             GameController.instance.ReplaceView(Transitions.INSTANT, new TownController.DefaultState());
         }

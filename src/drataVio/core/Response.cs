@@ -40,7 +40,11 @@ namespace drataVio.core
         {
             if (models != null)
             {
-                if (models.user != null) ChangeEventSource<User>.MaybeUpdate(models.user);
+                if (models.user != null)
+                {
+                    Debug.Log("user " + models.user.name + ": " + models.user.coin + " coins");
+                    ChangeEventSource<User>.MaybeUpdate(models.user);
+                }
                 if (models.town != null) ChangeEventSource<Town>.MaybeUpdate(models.town);
                 if (models.con != null) ChangeEventSource<Constants>.MaybeUpdate(models.con);
                 if (models.i18n != null) ChangeEventSource<Localization>.MaybeUpdate(models.i18n);

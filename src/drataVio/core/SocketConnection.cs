@@ -208,6 +208,7 @@ namespace drataVio.core
             {
                 return;
             }
+            Debug.Log("socket open: " + GetSocketUri());
             Promise promise = _initPromise;
             _initPromise = null;
             if (promise != null)
