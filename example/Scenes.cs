@@ -74,6 +74,8 @@ namespace example
             app.userBlocked = Add<UserBlocked>(app.baseUI, "UserBlocked", false);
             // A prefab is kept under an inactive parent.
             app.reviewPopupPrefab = Add<ReviewPopup>(Child(root, "Prefabs", false), "ReviewPopup");
+            Add<Button>(app.reviewPopupPrefab.gameObject, "Rate").onClick.AddListener(app.reviewPopupPrefab.OnRateClick);
+            Add<Button>(app.reviewPopupPrefab.gameObject, "Later").onClick.AddListener(app.reviewPopupPrefab.OnLaterClick);
 
             root.SetActive(true);
             return app;

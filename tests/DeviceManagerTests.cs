@@ -5,7 +5,6 @@ using drataVio.core.actions;
 using models;
 using prefabs.settings;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
@@ -30,6 +29,8 @@ namespace tests
             row.winIcon = ScenePart.Add<Image>(row.gameObject, "Windows");
             row.macIcon = ScenePart.Add<Image>(row.gameObject, "Mac");
             row.webglIcon = ScenePart.Add<Image>(row.gameObject, "WebGL");
+            row.buttonRename.onClick.AddListener(row.OnSubmitDeviceNameClick);
+            row.buttonDelete.onClick.AddListener(row.OnDeleteDeviceClick);
             return row;
         }
 
@@ -64,14 +65,6 @@ namespace tests
             return Rows(page).Single(r => r.deviceName.text == name);
         }
 
-        // A cloned row's button starts without listeners: wire it as the scene does, then tap it.
-        private static void Tap(Button button, UnityAction handler)
-        {
-            button.onClick.RemoveAllListeners();
-            button.onClick.AddListener(handler);
-            button.onClick.Invoke();
-        }
-
         [Fact]
         public void ListsTheServersDevicesAndRenamesAndDeletesThem()
         {
@@ -90,12 +83,12 @@ namespace tests
                 var desktop = Row(page, "Desktop");
                 desktop.OnEditDeviceNameClick();
                 desktop.newName.text = "  Office PC ";
-                Tap(desktop.buttonRename, desktop.OnSubmitDeviceNameClick);
+                desktop.buttonRename.onClick.Invoke();
                 TestGame.RunUntil(() => Names(page).Contains("Office PC"));
                 Assert.False(desktop.editContainer.activeSelf);
 
                 var tablet = Row(page, "Tablet");
-                Tap(tablet.buttonDelete, tablet.OnDeleteDeviceClick);
+                tablet.buttonDelete.onClick.Invoke();
                 App.instance.dialog.yesButton.onClick.Invoke();
                 TestGame.RunUntil(() => !Names(page).Contains("Tablet"));
                 Assert.Equal(new[] { "Phone", "Office PC", own }, Names(page));
@@ -117,7 +110,7 @@ namespace tests
             {
                 row.OnEditDeviceNameClick();
                 row.newName.text = "  ab  ";
-                Tap(row.buttonRename, row.OnSubmitDeviceNameClick);
+                row.buttonRename.onClick.Invoke();
 
                 Assert.True(dialog.gameObject.activeSelf);
                 Assert.Equal("The name needs 3 to 32 characters.", dialog.text.text);

@@ -125,8 +125,17 @@ namespace UnityEngine
             {
                 case Object o:
                     return map.TryGetValue(o, out var clone) ? clone : o;
+                // as Unity's persistent calls: a listener on an object of the copied hierarchy calls its copy
                 case Events.UnityEventBase e:
-                    return Activator.CreateInstance(e.GetType());
+                    var copiedEvent = (Events.UnityEventBase)Activator.CreateInstance(e.GetType());
+                    foreach (var call in e.listeners)
+                    {
+                        if (call.Target is Object target && map.TryGetValue(target, out var copiedTarget))
+                        {
+                            copiedEvent.listeners.Add(Delegate.CreateDelegate(call.GetType(), copiedTarget, call.Method));
+                        }
+                    }
+                    return copiedEvent;
                 case Array a when typeof(Object).IsAssignableFrom(a.GetType().GetElementType()):
                     var array = (Array)a.Clone();
                     for (var i = 0; i < array.Length; i++)

@@ -12,19 +12,18 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
+        internal readonly List<System.Delegate> listeners = new List<System.Delegate>();
     }
 
     public class UnityEvent : UnityEventBase
     {
-        private readonly List<UnityAction> _listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) => listeners.Add(call);
 
-        public void AddListener(UnityAction call) => _listeners.Add(call);
-
-        public void RemoveAllListeners() => _listeners.Clear();
+        public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
         {
-            foreach (var call in _listeners.ToArray())
+            foreach (UnityAction call in listeners.ToArray())
             {
                 call();
             }
@@ -33,13 +32,11 @@ namespace UnityEngine.Events
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        private readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
+        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
 
         public void Invoke(T0 arg0)
         {
-            foreach (var call in _listeners.ToArray())
+            foreach (UnityAction<T0> call in listeners.ToArray())
             {
                 call(arg0);
             }
