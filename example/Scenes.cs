@@ -127,6 +127,7 @@ namespace example
             game.groupWarCountdown = Add<HudGroupWarCountdown>(ui, "GroupWarCountdown", false);
             game.groupWarStandings = Add<HudGroupWarStandings>(ui, "GroupWarStandings", false);
             game.animatedOverlay = Add<AnimatedOverlayController>(ui, "AnimatedOverlay", false);
+            game.animatedOverlay.text = Add<Text>(game.animatedOverlay.gameObject, "Text");
             game.switcher = Add<Switcher>(ui, "Switcher");
             game.switcher.toggle = Child(game.switcher.gameObject, "Toggle", true);
             var window = Add<Window>(ui, "Window");

@@ -36,10 +36,6 @@ namespace tests
         public void UsingACoinItemAddsItsCoinsAndShowsTheReward()
         {
             TestGame.Start();
-            var overlay = ScenePart.Inactive<AnimatedOverlayController>("AnimatedOverlay");
-            overlay.text = ScenePart.Child<Text>(overlay, "Text");
-            AnimatedOverlayController sceneOverlay = GameController.instance.animatedOverlay;
-            GameController.instance.animatedOverlay = overlay;
             int coins = Models.user.coin;
             var entry = Entry(Inventory.Clazz.resource, "coin");
             try
@@ -52,10 +48,11 @@ namespace tests
                 TestGame.RunUntil(() => AnimatedOverlay.IsVisible());
 
                 Assert.Equal(coins + 20, Models.user.coin);
+                Assert.Equal("Item used (1 x).", GameController.instance.animatedOverlay.text.text);
             }
             finally
             {
-                GameController.instance.animatedOverlay = sceneOverlay;
+                AnimatedOverlay.Close();
                 UnityEngine.Object.Destroy(entry.gameObject);
             }
         }
