@@ -27,6 +27,9 @@ namespace tests
             {
                 return;
             }
+            // The frame loop runs on one of the test runner's pool threads and blocks it; enough others are kept
+            // for the socket's and the server's work.
+            ThreadPool.SetMinThreads(8, 8);
             Application.persistentDataPath = Directory.CreateTempSubdirectory("game-tests").FullName;
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
