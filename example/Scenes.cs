@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using battle;
 using battle.visualization;
@@ -6,21 +7,31 @@ using drataVio.map;
 using drataVio.sharedUI;
 using drataVio.town;
 using prefabs;
+using prefabs.battleReports;
 using prefabs.intro;
+using prefabs.profile;
+using prefabs.settings;
+using prefabs.shop;
+using prefabs.shop.item;
+using prefabs.shop.page;
+using prefabs.ui;
 using prefabs.ui.hud;
 using prefabs.ui.overlay.animated;
 using scene;
 using scene.audio;
+using scene.ui;
 using town.citizens;
 using town.environment;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.Audio;
 using UnityEngine.UI;
 
 namespace example
 {
     // The start scene (the App object) and the "Game" scene, built as the editor's scenes hold them: only the
-    // objects and fields that the scripts' Awake, Start and the game start use. Used by Program and the tests.
+    // objects and fields that the scripts use, with the windows and parts that the game opens and the buttons
+    // wired as the editor would. Used by Program and the tests.
     public static class Scenes
     {
         // Builds the App object and registers the "Game" scene that its SceneController loads.
@@ -97,7 +108,7 @@ namespace example
             citizens.citizenContainer = Child(citizens.gameObject, "Container", true).transform;
             citizens.buildingSpawnPoints = citizens.sideBuildingSpawnPoints = citizens.otherSpawnPoints = new CitizenSpawnPoint[0];
             citizens.buildingDespawners = citizens.sideBuildingDespawners = citizens.otherDespawners = new CitizenDespawner[0];
-            citizens.tgfc = Add<TrainingGroundFighterController>(citizens.gameObject, "TrainingGround", false);
+            citizens.tgfc = Duel(citizens.gameObject);
             var ships = Add<PortShipSystem>(game.town.environment.gameObject, "PortShips", false);
             Set(ships, "_ships", new Portship[0]);
             Set(game.town.environment, "_citizenSystem", citizens);
@@ -108,10 +119,15 @@ namespace example
             game.map = Add<MapController>(root, "Map", false);
             game.map.cameraController = Add<TownCameraController>(game.map.gameObject, "Camera");
             game.map.cameraController.gameObject.AddComponent<Camera>();
+            game.map.groupWarRegion = new CameraState(new Vector3(40f, 80f, -30f), Quaternion.Euler(60f, 0f, 0f), 45f, 1f);
+            Add<Button>(game.map.gameObject, "Back").onClick.AddListener(game.OnLastViewPanClick);
             game.views = new AView[] { game.town, game.map };
             game.intro = Add<IntroController>(root, "Intro", false);
             game.battle = Add<BattleController>(root, "Battle");
             game.battle.battles = new ABattleController[0];
+            game.battleGuideArea = Add<BattleGuideArea>(root, "BattleGuide", false);
+            game.battleGuideArea.leftPosition = Child(game.battleGuideArea.gameObject, "Left", true).transform;
+            game.battleGuideArea.rightPosition = Child(game.battleGuideArea.gameObject, "Right", true).transform;
 
             game.specialEvents = Add<SpecialEventsController>(root, "SpecialEvents");
             game.specialEvents.easter = Add<EasterHandler>(game.specialEvents.gameObject, "Easter");
@@ -124,19 +140,188 @@ namespace example
             game.specialEvents.advent.entry = Child(game.specialEvents.advent.gameObject, "Entry", false);
 
             var ui = Child(root, "UI", true);
+            // The head-up display: one layout per HUDView value, the offscreen unit renderers and the menu.
+            var hud = ui.AddComponent<UiController>();
+            hud.hudViews = new[] { Child(ui, "HudStart", false), Child(ui, "HudPlay", false) };
+            Add<Button>(hud.hudViews[(int)HUDView.START], "Back").onClick.AddListener(game.OnLastViewInstantClick);
+            hud.renderUnitsRoot = Child(ui, "RenderUnits", false);
+            hud.renderUnits = new[] { "trooper", "engineer", "support", "assault", "recon", "specops" }.Select(type =>
+            {
+                var unit = Add<RenderUnit>(hud.renderUnitsRoot, type, false);
+                unit.unitType = type;
+                unit.glow = Child(unit.gameObject, "Glow", false);
+                unit.renderers = new[] { unit.gameObject.AddComponent<Renderer>() };
+                return unit;
+            }).ToArray();
+            Add<Button>(ui, "Menu").onClick.AddListener(() => Fullscreen.Show<SettingsPageController>());
             game.groupWarCountdown = Add<HudGroupWarCountdown>(ui, "GroupWarCountdown", false);
             game.groupWarStandings = Add<HudGroupWarStandings>(ui, "GroupWarStandings", false);
             game.animatedOverlay = Add<AnimatedOverlayController>(ui, "AnimatedOverlay", false);
             game.animatedOverlay.text = Add<Text>(game.animatedOverlay.gameObject, "Text");
             game.switcher = Add<Switcher>(ui, "Switcher");
-            game.switcher.toggle = Child(game.switcher.gameObject, "Toggle", true);
+            var toggleMap = Add<Button>(game.switcher.gameObject, "Toggle");
+            toggleMap.onClick.AddListener(game.ToggleMap);
+            game.switcher.toggle = toggleMap.gameObject;
             var window = Add<Window>(ui, "Window");
             window.pages = new Page[0];
             var fullscreen = Add<Fullscreen>(ui, "Fullscreen");
             fullscreen.content = Child(fullscreen.gameObject, "Content", true);
-            fullscreen.windows = new FullscreenWindow[] { Prefab<VerifyEmail>(), Prefab<NameOrLogin>(), Prefab<EnterPin>() };
+            var outposts = Prefab<OutpostsPageController>();
+            outposts.title = Add<Text>(outposts.gameObject, "Title");
+            fullscreen.windows = new FullscreenWindow[]
+            {
+                Prefab<VerifyEmail>(), Prefab<NameOrLogin>(), Prefab<EnterPin>(), Shop(), Prefab<ProfilePageController>(),
+                Prefab<BattleReportsPageController>(), outposts, SettingsWindow()
+            };
 
             root.SetActive(true);
+        }
+
+        // The training ground duel: fighters walk in from both sides along their way points.
+        private static TrainingGroundFighterController Duel(GameObject parent)
+        {
+            var duel = Add<TrainingGroundFighterController>(parent, "TrainingGround", false);
+            var fighter = Add<TrainingGroundFighter>(Child(duel.gameObject, "Prefabs", false), "Viking");
+            fighter.gameObject.AddComponent<Animator>();
+            fighter.gameObject.AddComponent<NavMeshAgent>();
+            Add<SkinnedMeshRenderer>(fighter.gameObject, "Body");
+            GameObject[] Pieces(string slot) => new[] { Child(fighter.gameObject, slot + "A", false), Child(fighter.gameObject, slot + "B", false) };
+            fighter.gameObject.AddComponent<FillFighterGenerator>().viking = new VikingGenerator.Character
+            {
+                heads = Pieces("Head"), torsos = Pieces("Torso"), legs = Pieces("Legs"), shoes = Pieces("Shoes"), varItems = Pieces("Item")
+            };
+            Transform[] Path(string side, int x) => Enumerable.Range(0, 3).Select(i =>
+            {
+                var point = Child(duel.gameObject, side + i, true).transform;
+                point.position = new Vector3(x * (6 - 2 * i), 0, 0);
+                return point;
+            }).ToArray();
+            Set(duel, "_fighterPrefabs", new[] { fighter });
+            Set(duel, "_fighterContainer", Child(duel.gameObject, "Fighters", true).transform);
+            Set(duel, "_spawnPoint", Child(duel.gameObject, "Spawn", true).transform);
+            Set(duel, "_waypointsLeft", Path("Left", -1));
+            Set(duel, "_waypointsRight", Path("Right", 1));
+            return duel;
+        }
+
+        // The shop window: its pages by key and the details pane of the selected tile.
+        private static Shop Shop()
+        {
+            var shop = Prefab<Shop>();
+            shop.actionLabel = Add<Text>(shop.gameObject, "ActionLabel");
+            shop.actionIconLabel = Add<Text>(shop.gameObject, "ActionIconLabel");
+            shop.description = Add<Text>(shop.gameObject, "Description");
+            shop.actionIcon = Add<Image>(shop.gameObject, "ActionIcon");
+            shop.actionButton = Add<Button>(shop.gameObject, "Action");
+            shop.actionButton.onClick.AddListener(shop.OnActionClick);
+            shop.pages = new[] { "coins", "boosts", "skins" }.Select(key =>
+            {
+                var page = Add<AShopPage>(shop.gameObject, key);
+                Set(page, "_key", key);
+                return page;
+            }).ToArray();
+            VideoTile(Add<AdsCoin>(shop.pages[0].gameObject, "AdsCoin"), "amount");
+            VideoTile(Add<AdsRankBoost>(shop.pages[1].gameObject, "AdsRankBoost"), "header", "duration");
+            VideoTile(Add<AdsSalesBoost>(shop.pages[1].gameObject, "AdsSalesBoost"), "header", "duration");
+            return shop;
+        }
+
+        // A tile that plays a video for its reward: its button and its texts.
+        private static void VideoTile(Component tile, params string[] texts)
+        {
+            Set(tile, "button", Add<Button>(tile.gameObject, "Button"));
+            foreach (string text in texts)
+            {
+                Set(tile, text, Add<Text>(tile.gameObject, text));
+            }
+        }
+
+        // The settings window: the settings subpage with the on/off rows, the language picker and the buttons
+        // to the other subpages, the audio subpage with the volume rows, and the device manager.
+        private static SettingsPageController SettingsWindow()
+        {
+            var window = Prefab<SettingsPageController>();
+            var navigation = window.navigation = window.gameObject.AddComponent<FullscreenSubpageNavigation>();
+            navigation.title = Add<Text>(window.gameObject, "Title");
+            var settings = Add<SettingsPage>(window.gameObject, "Settings");
+            foreach (string setting in new[] { "sound", "music", "ambience" })
+            {
+                var row = Row<ToggleSetting>(settings, setting);
+                row.toggle = Add<Button>(row.gameObject, "Toggle");
+                row.on = Add<Image>(row.gameObject, "On");
+                row.off = Add<Image>(row.gameObject, "Off");
+                row.gameObject.AddComponent<GenericToggleSetting>().toggle = row;
+                row.toggle.onClick.AddListener(row.OnToggleClick);
+            }
+            var language = Add<LanguageSetting>(settings.gameObject, "Language");
+            language.label = Add<Text>(language.gameObject, "Label");
+            language.hint = Add<Text>(language.gameObject, "Hint");
+            language.languages = Add<Dropdown>(language.gameObject, "Languages");
+            language.languages.onValueChanged.AddListener(language.OnValueChanged);
+
+            var audio = Add<AudioPage>(window.gameObject, "Audio", false);
+            Volume<SoundSetting>(audio, "sound");
+            Volume<MusicSetting>(audio, "music");
+            Volume<AmbienceSetting>(audio, "ambience");
+            var devices = Add<DeviceManagerPage>(window.gameObject, "DeviceManager", false);
+            devices.deviceScroller = DeviceList(devices.gameObject);
+            navigation.subpages = new AFullscreenSubpage[] { settings, audio, devices };
+            Add<Button>(settings.gameObject, "AudioButton").onClick.AddListener(() => navigation.Show(audio));
+            Add<Button>(settings.gameObject, "DevicesButton").onClick.AddListener(devices.OnToggleClick);
+            Add<Button>(audio.gameObject, "Back").onClick.AddListener(() => navigation.Show(settings));
+            return window;
+        }
+
+        // A settings row: its icon, and the label and hint of its setting.
+        private static T Row<T>(Component page, string setting) where T : ASetting
+        {
+            var row = Add<T>(page.gameObject, setting);
+            row.settingName = setting;
+            row.icon = Add<Image>(row.gameObject, "Icon");
+            row.label = Add<Text>(row.gameObject, "Label");
+            row.hint = Add<Text>(row.gameObject, "Hint");
+            return row;
+        }
+
+        private static void Volume<T>(Component page, string setting) where T : AAudioSetting
+        {
+            var row = Row<RangeSetting>(page, setting);
+            row.up = Add<Button>(row.gameObject, "Up");
+            row.down = Add<Button>(row.gameObject, "Down");
+            row.toggle = Add<Button>(row.gameObject, "Mute");
+            row.display = Add<Text>(row.gameObject, "Display");
+            row.off = Add<Image>(row.gameObject, "Off");
+            row.model = row.gameObject.AddComponent<T>();
+            row.up.onClick.AddListener(row.OnButtonUpClick);
+            row.down.onClick.AddListener(row.OnButtonDownClick);
+            row.toggle.onClick.AddListener(row.OnToggleClick);
+        }
+
+        // The device list: a scroller 400 high over rows 80 high, its first row the template of the others.
+        private static DeviceScroller DeviceList(GameObject parent)
+        {
+            var scrollRect = Add<ScrollRect>(parent, "Scroller");
+            ((RectTransform)scrollRect.transform).sizeDelta = new Vector2(300, 400);
+            scrollRect.content = (RectTransform)Child(scrollRect.gameObject, "Content", true).transform;
+            var row = Add<DeviceEntry>(scrollRect.content.gameObject, "Row");
+            ((RectTransform)row.transform).sizeDelta = new Vector2(300, 80);
+            row.deviceName = Add<Text>(row.gameObject, "Name");
+            row.description = Add<Text>(row.gameObject, "Model");
+            Add<Button>(row.gameObject, "Edit").onClick.AddListener(row.OnEditDeviceNameClick);
+            row.buttonDelete = Add<Button>(row.gameObject, "Delete");
+            row.buttonDelete.onClick.AddListener(row.OnDeleteDeviceClick);
+            row.editContainer = Child(row.gameObject, "EditName", false);
+            row.newName = Add<InputField>(row.editContainer, "NewName");
+            row.buttonRename = Add<Button>(row.editContainer, "Rename");
+            row.buttonRename.onClick.AddListener(row.OnSubmitDeviceNameClick);
+            Add<Button>(row.editContainer, "Cancel").onClick.AddListener(row.OnCancelRenameDeviceClick);
+            row.editorIcon = Add<Image>(row.gameObject, "Editor");
+            row.androidIcon = Add<Image>(row.gameObject, "Android");
+            row.iosIcon = Add<Image>(row.gameObject, "iOS");
+            row.winIcon = Add<Image>(row.gameObject, "Windows");
+            row.macIcon = Add<Image>(row.gameObject, "Mac");
+            row.webglIcon = Add<Image>(row.gameObject, "WebGL");
+            return scrollRect.gameObject.AddComponent<DeviceScroller>();
         }
 
         // A Fullscreen window prefab: an inactive root object.

@@ -2,7 +2,9 @@ using System.Linq;
 using battle;
 using drataVio.models;
 using models;
+using prefabs;
 using prefabs.battleGuide;
+using prefabs.shop;
 using prefabs.shop.item;
 using prefabs.ui;
 using scene;
@@ -16,19 +18,13 @@ namespace tests
 {
     public class BattleGuideTests
     {
-        private static readonly string[] UnitTypes = { "trooper", "engineer", "support", "assault", "recon", "specops" };
-
         [Fact]
         public void ChapterStepsStageTheFightThenShowTheGuideScreens()
         {
             TestGame.Start();
             var root = Child(null, "Guide", false);
-            var ui = root.AddComponent<UiController>();
-            ui.renderUnitsRoot = Child(root, "RenderUnits", false);
-            ui.renderUnits = UnitTypes.Select(t => RenderUnit(ui.renderUnitsRoot, t)).ToArray();
-            var area = Add<BattleGuideArea>(root, "Area", false);
-            area.leftPosition = Child(area.gameObject, "Left").transform;
-            area.rightPosition = Child(area.gameObject, "Right").transform;
+            var ui = UiBuilder.Hud();
+            var area = GameController.instance.battleGuideArea;
 
             var screens = Add<BattleGuideScreens>(root, "Screens");
             var trooper3 = Child(screens.gameObject, "trooper3", false);
@@ -37,7 +33,8 @@ namespace tests
             Set(screens, "matrixForRecon", Matrix(root));
             var hints = new[] { Add<Text>(root, "power"), Add<Text>(root, "health") };
             Set(screens, "boosterHints", hints);
-            Set(screens, "shopSkinsButton", Add<Button>(root, "ShopSkins"));
+            var shopSkins = Add<Button>(root, "ShopSkins");
+            Set(screens, "shopSkinsButton", shopSkins);
             var medEvac = Add<Text>(root, "MedEvac");
             Set(screens, "medEvac", medEvac);
 
@@ -61,7 +58,7 @@ namespace tests
             Set(hud, "text", text);
             var matrix = Matrix(root);
             Set(hud, "damageMatrix", matrix);
-            Set(hud, "unitRenderTextures", UnitTypes.Select(t => new RenderTexture(1, 1, 0, RenderTextureFormat.ARGB32) { name = t }).ToArray());
+            Set(hud, "unitRenderTextures", ui.renderUnits.Select(u => new RenderTexture(1, 1, 0, RenderTextureFormat.ARGB32) { name = u.unitType }).ToArray());
             var currentUnit = Add<RawImage>(root, "CurrentUnit");
             Set(hud, "currentUnit", currentUnit);
             Set(hud, "currentBuilding", Add<Image>(root, "CurrentBuilding"));
@@ -77,13 +74,14 @@ namespace tests
             Set(stage, "unitPrefabs", new[] { unit });
             Set(stage, "hud", hud);
 
-            var previousArea = GameController.instance.battleGuideArea;
-            GameController.instance.battleGuideArea = area;
             try
             {
                 root.SetActive(true);
                 Assert.Equal("+10 % power", hints[0].text);
                 Assert.Contains("40", medEvac.text);
+                shopSkins.onClick.Invoke();
+                Assert.True(UiBuilder.FullscreenWindow<Shop>().pages[2].gameObject.activeSelf);
+                Fullscreen.Hide();
 
                 // the guide page steps through a chapter with the navigation buttons
                 var chapter = BattleGuideScenario.FindChapter("trooper");
@@ -130,7 +128,8 @@ namespace tests
             }
             finally
             {
-                GameController.instance.battleGuideArea = previousArea;
+                UiController.EnableRenderUnits(false);
+                area.gameObject.SetActive(false);
                 Object.Destroy(root);
                 TestGame.Frames(1);
             }
@@ -158,15 +157,6 @@ namespace tests
             Assert.Equal("+" + 0.05.ToString("P0"), page.healthText.text);
             Assert.Equal("--", page.medEvacText.text);
             Object.Destroy(root);
-        }
-
-        private static RenderUnit RenderUnit(GameObject parent, string type)
-        {
-            var unit = Add<RenderUnit>(parent, type, false);
-            unit.unitType = type;
-            unit.glow = Child(unit.gameObject, "Glow", false);
-            unit.renderers = new[] { unit.gameObject.AddComponent<Renderer>() };
-            return unit;
         }
 
         private static DamageMatrix Matrix(GameObject parent)

@@ -5,13 +5,13 @@ using battle.play;
 using battle.start;
 using battle.visualization;
 using drataVio.core.actions;
+using drataVio.models;
 using drataVio.town;
 using scene;
 using scene.transitions;
 using scene.ui;
 using town.citizens;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 using static tests.ScenePart;
@@ -25,9 +25,7 @@ namespace tests
         {
             TestGame.Start();
             var root = Child(null, "GenericTown", false);
-            var ui = root.AddComponent<UiController>();
-            ui.renderUnits = new RenderUnit[0];
-            ui.hudViews = new[] { Child(root, "HudStart", false), Child(root, "HudPlay", false) };
+            var ui = UiBuilder.Hud();
             var view = Add<GenericTownController>(root, "View", false);
             view.cameraController = Add<GenericTownCameraController>(view.gameObject, "Camera");
             view.cameraController.gameObject.AddComponent<Camera>();
@@ -59,10 +57,10 @@ namespace tests
             Assert.Empty(battle.GetComponentsInChildren<UnitController>());
             Assert.True(game.town.IsActive());
 
-            // backing out of the start view clears it too
+            // backing out of the start view with its back button clears it too
             game.NextView(Transitions.INSTANT, new GenericTownController.BattleStartState(battle, new BattleTargetModel { name = "Rival" }));
             Add<UnitController>(battle.gameObject, "Unit");
-            game.ViewBackInstant();
+            UiBuilder.Find<Button>(ui.hudViews[0]).onClick.Invoke();
             TestGame.Frames(1);
             Assert.False(battle.IsActive());
             Assert.Empty(battle.GetComponentsInChildren<UnitController>());
@@ -94,48 +92,44 @@ namespace tests
         }
 
         [Fact]
-        public void TrainingGroundDuelWalksInFightsWalksBackAndStartsAgain()
+        public void TrainingGroundDuelRunsFromLevelThreeWalksInFightsWalksBackAndStartsAgain()
         {
-            var root = Child(null, "TrainingGround", false);
-            var duel = root.AddComponent<TrainingGroundFighterController>();
+            TestGame.Start();
+            var duel = Get<CitizenSystemController>(GameController.instance.town.environment, "_citizenSystem").tgfc;
+            var container = Get<Transform>(duel, "_fighterContainer");
+            var left = Get<Transform[]>(duel, "_waypointsLeft");
+            var right = Get<Transform[]>(duel, "_waypointsRight");
+            var prefab = Get<TrainingGroundFighter[]>(duel, "_fighterPrefabs")[0];
             Set(duel, "_delayTime", 1f);
             Set(duel, "_fightTime", 2f);
-            var container = Child(root, "Container").transform;
-            Set(duel, "_fighterContainer", container);
-            Set(duel, "_spawnPoint", Child(root, "Spawn").transform);
-            var left = Path(root, "Left", -1);
-            var right = Path(root, "Right", 1);
-            Set(duel, "_waypointsLeft", left);
-            Set(duel, "_waypointsRight", right);
-            var prefab = Add<TrainingGroundFighter>(Child(root, "Prefabs", false), "Viking");
-            prefab.gameObject.AddComponent<Animator>();
-            prefab.gameObject.AddComponent<NavMeshAgent>();
-            Add<SkinnedMeshRenderer>(prefab.gameObject, "Body");
-            var generator = prefab.gameObject.AddComponent<FillFighterGenerator>();
-            generator.viking = new VikingGenerator.Character
+            var trainingGrounds = Models.town.buildings.First(b => b.name == "trainingGrounds");
+            int level = trainingGrounds.level;
+            trainingGrounds.level = 3;
+            Models.MaybeFire(Models.Types.town);
+            try
             {
-                heads = Pieces(prefab.gameObject, "Head"), torsos = Pieces(prefab.gameObject, "Torso"), legs = Pieces(prefab.gameObject, "Legs"),
-                shoes = Pieces(prefab.gameObject, "Shoes"), varItems = Pieces(prefab.gameObject, "Item")
-            };
-            Set(duel, "_fighterPrefabs", new[] { prefab });
-            root.SetActive(true);
-
-            for (var round = 0; round < 2; round++)
-            {
-                TestGame.RunUntil(() => Fighters(container).Length == 2 && Fighters(container).All(f => Triggered(f.GetComponent<Animator>(), "attack")));
-                var fighters = Fighters(container);
-                Assert.Equal(left.Last().position, fighters[0].transform.position);
-                Assert.Equal(right.Last().position, fighters[1].transform.position);
-                Assert.Equal(5, fighters[0].GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("Head") || t.name.StartsWith("Item") || t.name.StartsWith("Torso") || t.name.StartsWith("Legs") || t.name.StartsWith("Shoes")));
-                TestGame.RunUntil(() => Fighters(container).Length == 0);
+                for (var round = 0; round < 2; round++)
+                {
+                    TestGame.RunUntil(() => Fighters(container).Length == 2 && Fighters(container).All(f => Triggered(f.GetComponent<Animator>(), "attack")));
+                    var fighters = Fighters(container);
+                    Assert.Equal(left.Last().position, fighters[0].transform.position);
+                    Assert.Equal(right.Last().position, fighters[1].transform.position);
+                    Assert.Equal(5, fighters[0].GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("Head") || t.name.StartsWith("Item") || t.name.StartsWith("Torso") || t.name.StartsWith("Legs") || t.name.StartsWith("Shoes")));
+                    TestGame.RunUntil(() => Fighters(container).Length == 0);
+                }
+                Assert.All(prefab.GetComponent<FillFighterGenerator>().viking.heads, h => Assert.True(h != null && h.transform.parent == prefab.transform));
+                TestGame.RunUntil(() => Fighters(container).Length == 1);
             }
-            Assert.All(generator.viking.heads, h => Assert.True(h != null && h.transform.parent == prefab.transform));
-
-            TestGame.RunUntil(() => Fighters(container).Length == 1);
-            root.SetActive(false);
+            finally
+            {
+                trainingGrounds.level = level;
+                Models.MaybeFire(Models.Types.town);
+                Set(duel, "_delayTime", 10f);
+                Set(duel, "_fightTime", 30f);
+            }
             TestGame.Frames(1);
+            Assert.False(duel.gameObject.activeSelf);
             Assert.Empty(Fighters(container));
-            Object.Destroy(root);
         }
 
         private static void Views(ABattleController battle)
@@ -148,21 +142,6 @@ namespace tests
         private static TrainingGroundFighter[] Fighters(Transform container)
         {
             return container.GetComponentsInChildren<TrainingGroundFighter>();
-        }
-
-        private static Transform[] Path(GameObject parent, string name, int side)
-        {
-            return Enumerable.Range(0, 3).Select(i =>
-            {
-                var point = Child(parent, name + i).transform;
-                point.position = new Vector3(side * (6 - 2 * i), 0, 0);
-                return point;
-            }).ToArray();
-        }
-
-        private static GameObject[] Pieces(GameObject parent, string slot)
-        {
-            return new[] { Child(parent, slot + "A", false), Child(parent, slot + "B", false) };
         }
     }
 }

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using drataVio;
-using drataVio.core.actions;
 using models;
+using prefabs;
 using prefabs.settings;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,41 +10,20 @@ using Xunit;
 
 namespace tests
 {
-    // The device manager subpage against the server stand-in's devices (state.json and the running device).
+    // The device manager of the scene's settings window against the server stand-in's devices (state.json and
+    // the running device).
     public class DeviceManagerTests
     {
-        private static DeviceEntry Entry(GameObject parent)
-        {
-            var row = ScenePart.Add<DeviceEntry>(parent, "Row");
-            ((RectTransform)row.transform).sizeDelta = new Vector2(300, 80);
-            row.deviceName = ScenePart.Add<Text>(row.gameObject, "Name");
-            row.description = ScenePart.Add<Text>(row.gameObject, "Model");
-            row.editContainer = ScenePart.Child(row.gameObject, "Edit", false);
-            row.newName = ScenePart.Add<InputField>(row.editContainer, "NewName");
-            row.buttonRename = ScenePart.Add<Button>(row.editContainer, "Rename");
-            row.buttonDelete = ScenePart.Add<Button>(row.gameObject, "Delete");
-            row.editorIcon = ScenePart.Add<Image>(row.gameObject, "Editor");
-            row.androidIcon = ScenePart.Add<Image>(row.gameObject, "Android");
-            row.iosIcon = ScenePart.Add<Image>(row.gameObject, "iOS");
-            row.winIcon = ScenePart.Add<Image>(row.gameObject, "Windows");
-            row.macIcon = ScenePart.Add<Image>(row.gameObject, "Mac");
-            row.webglIcon = ScenePart.Add<Image>(row.gameObject, "WebGL");
-            row.buttonRename.onClick.AddListener(row.OnSubmitDeviceNameClick);
-            row.buttonDelete.onClick.AddListener(row.OnDeleteDeviceClick);
-            return row;
-        }
-
-        // The subpage: a scroller 400 high over rows 80 high, so six rows, with one row as the template.
+        // The settings subpage's devices button shows the device manager, which lists the devices once they came.
         private static DeviceManagerPage OpenPage()
         {
-            var go = ScenePart.Child(null, "DeviceManager", false);
-            var page = go.AddComponent<DeviceManagerPage>();
-            var scrollRect = ScenePart.Add<ScrollRect>(go, "Scroller");
-            ((RectTransform)scrollRect.transform).sizeDelta = new Vector2(300, 400);
-            scrollRect.content = (RectTransform)ScenePart.Child(scrollRect.gameObject, "Content").transform;
-            Entry(scrollRect.content.gameObject);
-            page.deviceScroller = scrollRect.gameObject.AddComponent<DeviceScroller>();
-            go.SetActive(true);
+            TestGame.Start();
+            Fullscreen.Show<SettingsPageController>();
+            var navigation = UiBuilder.FullscreenWindow<SettingsPageController>().navigation;
+            navigation.Show(navigation.subpages[0]);
+            UiBuilder.Button(navigation.subpages[0].gameObject, "DevicesButton").onClick.Invoke();
+            var page = (DeviceManagerPage)navigation.subpages[2];
+            TestGame.RunUntil(() => page.deviceScroller.gameObject.activeSelf);
             return page;
         }
 
@@ -72,7 +51,6 @@ namespace tests
             var page = OpenPage();
             try
             {
-                TestGame.RunUntil(() => page.deviceScroller.gameObject.activeSelf);
                 string own = Application.platform.ToString();
                 Assert.Equal(new[] { "Phone", "Tablet", "Desktop", own }, Names(page));
                 Assert.True(Row(page, "Phone").androidIcon.gameObject.activeSelf);
@@ -81,7 +59,7 @@ namespace tests
                 Assert.Equal(VikColor.BLUE, Row(page, own).deviceName.color);
 
                 var desktop = Row(page, "Desktop");
-                desktop.OnEditDeviceNameClick();
+                UiBuilder.Button(desktop.gameObject, "Edit").onClick.Invoke();
                 desktop.newName.text = "  Office PC ";
                 desktop.buttonRename.onClick.Invoke();
                 TestGame.RunUntil(() => Names(page).Contains("Office PC"));
@@ -95,20 +73,18 @@ namespace tests
             }
             finally
             {
-                Object.Destroy(page.gameObject);
+                Fullscreen.Hide();
             }
         }
 
         [Fact]
-        public void ANameOutsideThreeToThirtyTwoCharactersIsRefused()
+        public void ANameOutsideThreeToThirtyTwoCharactersIsRefusedAndCancelKeepsTheName()
         {
-            TestGame.Start();
-            var row = Entry(ScenePart.Child(null, "Devices"));
-            row.SetData(new GetDevices.UserDevice { name = "Phone", model = "Pixel 7", token = "a1f3" });
+            var row = Row(OpenPage(), "Phone");
             var dialog = App.instance.dialog;
             try
             {
-                row.OnEditDeviceNameClick();
+                UiBuilder.Button(row.gameObject, "Edit").onClick.Invoke();
                 row.newName.text = "  ab  ";
                 row.buttonRename.onClick.Invoke();
 
@@ -116,11 +92,15 @@ namespace tests
                 Assert.Equal("The name needs 3 to 32 characters.", dialog.text.text);
                 Assert.True(row.editContainer.activeSelf);
                 Assert.True(row.buttonRename.interactable);
+                dialog.okButton.onClick.Invoke();
+
+                UiBuilder.Button(row.editContainer, "Cancel").onClick.Invoke();
+                Assert.False(row.editContainer.activeSelf);
+                Assert.Equal("Phone", row.newName.text);
             }
             finally
             {
-                dialog.okButton.onClick.Invoke();
-                Object.Destroy(row.transform.parent.gameObject);
+                Fullscreen.Hide();
             }
         }
     }

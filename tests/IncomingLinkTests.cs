@@ -4,7 +4,10 @@ using drataVio.core.actions;
 using Firebase.DynamicLinks;
 using Plugins.Android;
 using prefabs;
+using prefabs.battleReports;
 using prefabs.profile;
+using prefabs.shop;
+using scene;
 using UnityEngine;
 using UTNotifications;
 using Xunit;
@@ -81,7 +84,6 @@ namespace tests
         public void PushRegistrationReachesTheServerAndAClickOpensTheProfile()
         {
             TestGame.Start();
-            UiBuilder.FullscreenWindow<ProfilePageController>();
             using (var printed = new Printed())
             {
                 Manager.Instance.SendRegistrationId("FCM", "reg-1");
@@ -93,6 +95,42 @@ namespace tests
             Assert.True(Fullscreen.IsVisible());
             Assert.Equal(42, UiBuilder.FullscreenWindow<ProfilePageController>().userID);
             Fullscreen.Hide();
+        }
+
+        private static void Click(string open)
+        {
+            Manager.Instance.ClickNotification(new Dictionary<string, string> { { "open", open }, { "wareType", "money" } });
+        }
+
+        // The coin shop, the battle reports and the outposts of the notification's ware type.
+        [Fact]
+        public void NotificationClicksOpenTheirWindows()
+        {
+            TestGame.Start();
+
+            Click("payment");
+            var shop = UiBuilder.FullscreenWindow<Shop>();
+            Assert.True(shop.gameObject.activeSelf && shop.pages[0].gameObject.activeSelf);
+            Assert.False(shop.pages[1].gameObject.activeSelf);
+            Click("battleReports");
+            Assert.True(UiBuilder.FullscreenWindow<BattleReportsPageController>().gameObject.activeSelf);
+            Click("outpost");
+            Assert.Equal("Money depot", UiBuilder.FullscreenWindow<OutpostsPageController>().title.text);
+            Fullscreen.Hide();
+        }
+
+        [Fact]
+        public void AGroupWarClickShowsTheGroupWarRegionOnTheMap()
+        {
+            TestGame.Start();
+            var game = GameController.instance;
+
+            Click("groupWar");
+
+            Assert.True(game.map.IsActive());
+            Assert.Equal(game.map.groupWarRegion.position, game.map.cameraController.transform.localPosition);
+            game.ToggleMap();
+            Assert.True(game.town.IsActive());
         }
 
         [Theory]

@@ -62,7 +62,6 @@ namespace tests
             TestGame.Start();
             var logo = Logo();
             var button = logo.GetComponent<Button>();
-            var window = UiBuilder.FullscreenWindow<ProfilePageController>();
 
             logo.SetData(new User { userID = 42, image = "1.2.1.4.5.3" });
             var avatar = logo.transform.GetChild(0).GetComponent<AvatarLogo>();

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using drataVio;
 using drataVio.core;
 using drataVio.models.types;
@@ -12,40 +13,34 @@ using Object = UnityEngine.Object;
 
 namespace tests
 {
-    // The settings rows as the settings window holds them, with their buttons wired as in the scene.
+    // The rows of the scene's settings window, opened with the HUD's menu button.
     public class SettingsTests
     {
-        private static void Labels(ASetting row, string settingName)
+        // The settings window, open on its subpage 0 (settings) or 1 (audio).
+        private static AFullscreenSubpage Subpage(int index)
         {
-            row.settingName = settingName;
-            row.icon = ScenePart.Add<Image>(row.gameObject, "Icon");
-            row.label = ScenePart.Add<Text>(row.gameObject, "Label");
-            row.hint = ScenePart.Add<Text>(row.gameObject, "Hint");
+            TestGame.Start();
+            UiBuilder.Button(UiBuilder.Hud().gameObject, "Menu").onClick.Invoke();
+            var navigation = UiBuilder.FullscreenWindow<SettingsPageController>().navigation;
+            navigation.Show(navigation.subpages[index]);
+            return navigation.subpages[index];
         }
 
-        private static RangeSetting VolumeRow<T>(string settingName, int stored) where T : AAudioSetting
+        private static T Row<T>(int subpage, string settingName) where T : ASetting
+        {
+            return Subpage(subpage).GetComponentsInChildren<T>().Single(r => r.settingName == settingName);
+        }
+
+        private static RangeSetting VolumeRow(string settingName, int stored)
         {
             TestGame.Start();
             DataStore.SetInt("setting." + settingName, stored);
-            var go = ScenePart.Child(null, settingName, false);
-            var row = go.AddComponent<RangeSetting>();
-            Labels(row, settingName);
-            row.up = ScenePart.Add<Button>(go, "Up");
-            row.down = ScenePart.Add<Button>(go, "Down");
-            row.toggle = ScenePart.Add<Button>(go, "Mute");
-            row.display = ScenePart.Add<Text>(go, "Display");
-            row.off = ScenePart.Add<Image>(go, "Off");
-            row.model = go.AddComponent<T>();
-            row.up.onClick.AddListener(row.OnButtonUpClick);
-            row.down.onClick.AddListener(row.OnButtonDownClick);
-            row.toggle.onClick.AddListener(row.OnToggleClick);
-            go.SetActive(true);
-            return row;
+            return Row<RangeSetting>(1, settingName);
         }
 
-        private static void Close(Component row, string settingName)
+        private static void Close(string settingName)
         {
-            Object.Destroy(row.gameObject);
+            Fullscreen.Hide();
             DataStore.DeleteKey("setting." + settingName);
             Settings.instance[settingName].SetValue(true);
         }
@@ -53,7 +48,7 @@ namespace tests
         [Fact]
         public void TheUpButtonRaisesTheMusicVolume()
         {
-            var row = VolumeRow<MusicSetting>("music", 6);
+            var row = VolumeRow("music", 6);
             try
             {
                 row.up.onClick.Invoke();
@@ -64,14 +59,14 @@ namespace tests
             }
             finally
             {
-                Close(row, "music");
+                Close("music");
             }
         }
 
         [Fact]
         public void MuteKeepsTheLevelAndAStepUnmutesToIt()
         {
-            var row = VolumeRow<SoundSetting>("sound", 4);
+            var row = VolumeRow("sound", 4);
             try
             {
                 row.toggle.onClick.Invoke();
@@ -92,7 +87,7 @@ namespace tests
             }
             finally
             {
-                Close(row, "sound");
+                Close("sound");
             }
         }
 
@@ -101,7 +96,7 @@ namespace tests
         [InlineData(0, false)]
         public void StepsStopAtTheBounds(int bound, bool up)
         {
-            var row = VolumeRow<AmbienceSetting>("ambience", bound);
+            var row = VolumeRow("ambience", bound);
             try
             {
                 var button = up ? row.up : row.down;
@@ -114,23 +109,15 @@ namespace tests
             }
             finally
             {
-                Close(row, "ambience");
+                Close("ambience");
             }
         }
 
         [Fact]
         public void TheMusicToggleSwitchesMusicOffAndOn()
         {
-            TestGame.Start();
-            var go = ScenePart.Child(null, "MusicToggle", false);
-            var row = go.AddComponent<ToggleSetting>();
-            Labels(row, "music");
-            row.toggle = ScenePart.Add<Button>(go, "Toggle");
-            row.on = ScenePart.Add<Image>(go, "On");
-            row.off = ScenePart.Add<Image>(go, "Off");
-            go.AddComponent<GenericToggleSetting>().toggle = row;
-            row.toggle.onClick.AddListener(row.OnToggleClick);
-            go.SetActive(true);
+            var row = Row<ToggleSetting>(0, "music");
+            Assert.Equal("Music", row.label.text);
             var music = SoundControllerTests.Source("musicDefault");
             try
             {
@@ -149,21 +136,17 @@ namespace tests
             }
             finally
             {
-                Close(row, "music");
+                Close("music");
             }
         }
 
+        // The language picker, on English as the game started.
         private static LanguageSetting LanguageRow()
         {
-            TestGame.Start();
+            var row = Subpage(0).GetComponentsInChildren<LanguageSetting>()[0];
             DataStore.SetString("language", "en");
-            var go = ScenePart.Child(null, "Language", false);
-            var row = go.AddComponent<LanguageSetting>();
-            row.label = ScenePart.Add<Text>(go, "Label");
-            row.hint = ScenePart.Add<Text>(go, "Hint");
-            row.languages = ScenePart.Add<Dropdown>(go, "Languages");
-            row.languages.onValueChanged.AddListener(row.OnValueChanged);
-            go.SetActive(true);
+            ScenePart.Set(row, "_defaultIndex", Language.IndexByIso("en"));
+            row.languages.value = Language.IndexByIso("en");
             return row;
         }
 
@@ -189,7 +172,7 @@ namespace tests
             {
                 Host.quitRequested = false;
                 DataStore.SetString("language", "en");
-                Object.Destroy(row.gameObject);
+                Fullscreen.Hide();
             }
         }
 
@@ -209,30 +192,30 @@ namespace tests
             }
             finally
             {
-                Object.Destroy(row.gameObject);
+                Fullscreen.Hide();
             }
         }
 
         [Fact]
-        public void TheSettingsWindowOpensOnItsFirstSubpageWithItsTitle()
+        public void TheSettingsWindowGoesToTheAudioSubpageAndBackAndReopensOnTheCurrentOne()
         {
-            TestGame.Start();
-            var scene = UiBuilder.Instance<Fullscreen>();
-            var fullscreen = UiBuilder.Fullscreen(UiBuilder.SettingsWindow());
-            try
-            {
-                Fullscreen.Show<SettingsPageController>();
+            var settings = Subpage(0);
+            var navigation = UiBuilder.FullscreenWindow<SettingsPageController>().navigation;
+            var audio = navigation.subpages[1];
+            Assert.Equal("Settings", navigation.title.text);
 
-                var window = UiBuilder.Find<SettingsPageController>(fullscreen.content);
-                Assert.Equal("Settings", window.navigation.title.text);
-                Assert.True(UiBuilder.Find<SettingsPage>(window.gameObject).gameObject.activeSelf);
-                Assert.False(UiBuilder.Find<AudioPage>(window.gameObject).gameObject.activeSelf);
-            }
-            finally
-            {
-                UiBuilder.Restore<Fullscreen>(scene);
-                Object.Destroy(fullscreen.gameObject);
-            }
+            UiBuilder.Button(settings.gameObject, "AudioButton").onClick.Invoke();
+            Assert.Equal("Volume", navigation.title.text);
+            Assert.False(settings.gameObject.activeSelf);
+            Fullscreen.Hide();
+            Fullscreen.Show<SettingsPageController>();
+            Assert.Equal("Volume", navigation.title.text);
+            Assert.True(audio.gameObject.activeSelf);
+
+            UiBuilder.Button(audio.gameObject, "Back").onClick.Invoke();
+            Assert.Equal("Settings", navigation.title.text);
+            Assert.True(settings.gameObject.activeSelf && !audio.gameObject.activeSelf);
+            Fullscreen.Hide();
         }
 
         [Fact]
@@ -241,7 +224,9 @@ namespace tests
             TestGame.Start();
             var go = ScenePart.Child(null, "List", false);
             var row = go.AddComponent<ListSetting>();
-            Labels(row, "quality");
+            row.icon = ScenePart.Add<Image>(go, "Icon");
+            row.label = ScenePart.Add<Text>(go, "Label");
+            row.hint = ScenePart.Add<Text>(go, "Hint");
             row.listbox = ScenePart.Add<ListBox>(go, "ListBox");
             var low = new Sprite();
             var high = new Sprite();

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using drataVio.models;
 using models;
+using prefabs;
 using prefabs.shop;
 using prefabs.shop.item;
-using prefabs.shop.page;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,13 +13,6 @@ namespace tests
 {
     public class ShopTests
     {
-        private static AShopPage Page(Shop shop, string key)
-        {
-            var page = ScenePart.Child<AShopPage>(shop, key);
-            ScenePart.Set(page, "_key", key);
-            return page;
-        }
-
         // A skin tile as the skins page holds it, its button wired to OnClick.
         private static ShopItemSkin Tile(Component page)
         {
@@ -36,23 +29,16 @@ namespace tests
         public void PageShowsItsTilesAndATappedTileFillsTheDetails()
         {
             TestGame.Start();
-            var shop = ScenePart.Inactive<Shop>("Shop");
-            shop.actionLabel = ScenePart.Child<Text>(shop, "ActionLabel");
-            shop.actionIconLabel = ScenePart.Child<Text>(shop, "ActionIconLabel");
-            shop.description = ScenePart.Child<Text>(shop, "Description");
-            shop.actionIcon = ScenePart.Child<Image>(shop, "ActionIcon");
-            shop.actionButton = ScenePart.Child<Button>(shop, "Action");
-            shop.pages = new[] { Page(shop, "coins"), Page(shop, "skins") };
-            var first = Tile(shop.pages[1]);
-            var second = Tile(shop.pages[1]);
-            shop.gameObject.SetActive(true);
+            Fullscreen.Show<Shop>(s => s.ShowPage("skins"));
+            var shop = UiBuilder.FullscreenWindow<Shop>();
+            var first = Tile(shop.pages[2]);
+            var second = Tile(shop.pages[2]);
 
-            shop.ShowPage("skins");
             first.GetComponent<Button>().onClick.Invoke();
             second.GetComponent<Button>().onClick.Invoke();
 
             Assert.False(shop.pages[0].gameObject.activeSelf);
-            Assert.True(shop.pages[1].gameObject.activeSelf);
+            Assert.True(shop.pages[2].gameObject.activeSelf);
             Assert.Equal("Knight", second.nameText.text);
             Assert.Equal("300", second.priceText.text);
             Assert.Equal("Buy", shop.actionLabel.text);
@@ -63,7 +49,9 @@ namespace tests
             Assert.Equal(Vector3.one, second.transform.localScale);
             Assert.False(first.IsSelected() || first.highlightImage.gameObject.activeSelf);
             Assert.Equal(Vector3.one * .95f, first.transform.localScale);
-            UnityEngine.Object.Destroy(shop.gameObject);
+            Fullscreen.Hide();
+            UnityEngine.Object.Destroy(first.gameObject);
+            UnityEngine.Object.Destroy(second.gameObject);
         }
 
         [Fact]

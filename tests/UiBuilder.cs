@@ -1,16 +1,15 @@
-using System;
-using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using prefabs;
-using prefabs.settings;
 using prefabs.ui.hud;
+using scene.ui;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace tests
 {
-    // Builds test objects as a scene holds them, and a Window or Fullscreen that stands in for the scene's
-    // while a test runs (their Awake takes the static instance; Restore gives it back).
+    // Finds the scene's parts, and builds a Window that stands in for the scene's while a test runs (its Awake
+    // takes the static instance; Restore gives it back): the project holds no page for the scene's.
     public static class UiBuilder
     {
         // The first child of parent that holds a T.
@@ -40,39 +39,22 @@ namespace tests
             return window;
         }
 
-        public static Fullscreen Fullscreen(params FullscreenWindow[] windows)
-        {
-            var go = ScenePart.Child(null, "TestFullscreen", false);
-            var fullscreen = go.AddComponent<Fullscreen>();
-            fullscreen.content = ScenePart.Child(go, "Content");
-            fullscreen.windows = windows;
-            go.SetActive(true);
-            return fullscreen;
-        }
-
-        // The settings window prefab: its navigation shows the settings subpage, then the audio one.
-        public static SettingsPageController SettingsWindow()
-        {
-            var window = ScenePart.Inactive<SettingsPageController>("Settings");
-            window.navigation = window.gameObject.AddComponent<FullscreenSubpageNavigation>();
-            window.navigation.title = ScenePart.Add<Text>(window.gameObject, "Title");
-            window.navigation.subpages = new AFullscreenSubpage[]
-            {
-                ScenePart.Add<SettingsPage>(window.gameObject, "Settings"), ScenePart.Add<AudioPage>(window.gameObject, "Audio")
-            };
-            return window;
-        }
-
-        // The Fullscreen window of type T: the example's scene holds no prefab of it, so one is added as the
-        // scene would hold it. Once shown, the window is the instance under the Fullscreen's content.
+        // The scene's Fullscreen window of type T: its instance under the Fullscreen's content, once shown.
         public static T FullscreenWindow<T>() where T : FullscreenWindow
         {
-            var windows = ScenePart.Get<Dictionary<Type, FullscreenWindow>>(Instance<Fullscreen>(), "_windows");
-            if (!windows.ContainsKey(typeof(T)))
-            {
-                windows.Add(typeof(T), ScenePart.Inactive<T>(typeof(T).Name));
-            }
-            return (T)windows[typeof(T)];
+            return Find<T>(((Fullscreen)Instance<Fullscreen>()).content);
+        }
+
+        // The scene's head-up display.
+        public static UiController Hud()
+        {
+            return (UiController)Instance<UiController>();
+        }
+
+        // The active button named name under parent.
+        public static Button Button(GameObject parent, string name)
+        {
+            return parent.transform.GetComponentsInChildren<Button>().First(b => b.name == name);
         }
 
         public static object Instance<T>()

@@ -2,7 +2,9 @@ using System;
 using core.unityAds;
 using drataVio.models;
 using prefabs;
+using prefabs.shop;
 using prefabs.shop.item;
+using scene.ui;
 using UnityEngine.UI;
 using Xunit;
 
@@ -14,12 +16,9 @@ namespace tests
         public void CoinTileTapPlaysTheVideoAndTheClaimAddsTheCoins()
         {
             TestGame.Start();
-            var tile = ScenePart.Inactive<AdsCoin>("AdsCoin");
-            var button = ScenePart.Child<Button>(tile, "Button");
-            var amount = ScenePart.Child<Text>(tile, "Amount");
-            ScenePart.Set(tile, "button", button);
-            ScenePart.Set(tile, "amount", amount);
-            tile.gameObject.SetActive(true);
+            UiController.overlay.ShowCoinShop();
+            var tile = UiBuilder.FullscreenWindow<Shop>().GetComponentsInChildren<AdsCoin>()[0];
+            var button = ScenePart.Get<Button>(tile, "button");
             tile.Refresh();
             Assert.True(tile.gameObject.activeSelf);
             int coins = Models.user.coin;
@@ -37,28 +36,20 @@ namespace tests
             }
             Assert.Equal(coins + 5, Models.user.coin);
             Assert.Equal(tokens - 1, Models.user.rewardedVideoToken);
-            Assert.Equal("5 Coins", amount.text);
-            tile.gameObject.SetActive(false);
+            Assert.Equal("5 Coins", ScenePart.Get<Text>(tile, "amount").text);
+            Fullscreen.Hide();
         }
 
         [Fact]
         public void BoostTilesShowOneHourAndHideWhileTheirBoostRuns()
         {
             TestGame.Start();
-            var rank = ScenePart.Inactive<AdsRankBoost>("AdsRankBoost");
-            var sales = ScenePart.Inactive<AdsSalesBoost>("AdsSalesBoost");
-            var texts = new System.Collections.Generic.List<Text>();
-            foreach (var tile in new UnityEngine.MonoBehaviour[] { rank, sales })
-            {
-                ScenePart.Set(tile, "button", ScenePart.Child<Button>(tile, "Button"));
-                texts.Add(ScenePart.Child<Text>(tile, "Header"));
-                ScenePart.Set(tile, "header", texts[texts.Count - 1]);
-                texts.Add(ScenePart.Child<Text>(tile, "Duration"));
-                ScenePart.Set(tile, "duration", texts[texts.Count - 1]);
-                tile.gameObject.SetActive(true);
-            }
-            Assert.Equal("+ 01h 00m", texts[1].text);
-            Assert.Equal("Sales boost", texts[2].text);
+            Fullscreen.Show<Shop>(s => s.ShowPage("boosts"));
+            var shop = UiBuilder.FullscreenWindow<Shop>();
+            var rank = shop.GetComponentsInChildren<AdsRankBoost>()[0];
+            var sales = shop.GetComponentsInChildren<AdsSalesBoost>()[0];
+            Assert.Equal("+ 01h 00m", ScenePart.Get<Text>(rank, "duration").text);
+            Assert.Equal("Sales boost", ScenePart.Get<Text>(sales, "header").text);
             var running = Models.user.durationItems;
             Models.user.durationItems = new System.Collections.Generic.Dictionary<string, DateTime>
             {
@@ -74,7 +65,8 @@ namespace tests
             finally
             {
                 Models.user.durationItems = running;
-                sales.gameObject.SetActive(false);
+                rank.gameObject.SetActive(true);
+                Fullscreen.Hide();
             }
         }
 

@@ -29,7 +29,9 @@ namespace tests
             TestGame.RunUntil(() => game.map.IsActive());
             Assert.Equal(new Vector3(0f, 100f, 0f), game.map.cameraController.transform.localPosition);
 
-            game.OnLastViewInstantClick();
+            // the map's back button pans back
+            UiBuilder.Find<UnityEngine.UI.Button>(game.map.gameObject).onClick.Invoke();
+            TestGame.RunUntil(() => game.town.IsActive());
 
             Assert.True(game.town.IsActive());
             Assert.False(game.map.IsActive());
@@ -42,9 +44,7 @@ namespace tests
         {
             Game();
             var window = UiBuilder.Instance<Window>();
-            var fullscreen = UiBuilder.Instance<Fullscreen>();
             var testWindow = UiBuilder.Window(ScenePart.Inactive<NoticePage>("Notice"));
-            var testFullscreen = UiBuilder.Fullscreen(UiBuilder.SettingsWindow());
             try
             {
                 Window.Show<NoticePage>();
@@ -62,9 +62,7 @@ namespace tests
             finally
             {
                 UiBuilder.Restore<Window>(window);
-                UiBuilder.Restore<Fullscreen>(fullscreen);
                 Object.Destroy(testWindow.gameObject);
-                Object.Destroy(testFullscreen.gameObject);
             }
         }
 
@@ -72,17 +70,18 @@ namespace tests
         public void BackNeverPopsTheTwoBottomEntries()
         {
             var game = Game();
+            var toggleMap = game.switcher.toggle.GetComponent<UnityEngine.UI.Button>();
 
             game.ViewBackInstant();
             Assert.True(game.town.IsActive());
 
-            // ToggleMap swaps the two bottom entries; back still stays on the map.
-            game.ToggleMap();
+            // The switcher's ToggleMap swaps the two bottom entries; back still stays on the map.
+            toggleMap.onClick.Invoke();
             game.ViewBackInstant();
             Assert.True(game.map.IsActive());
             Assert.False(game.town.IsActive());
 
-            game.ToggleMap();
+            toggleMap.onClick.Invoke();
             Assert.True(game.town.IsActive());
         }
 

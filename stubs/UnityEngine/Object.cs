@@ -125,12 +125,14 @@ namespace UnityEngine
             {
                 case Object o:
                     return map.TryGetValue(o, out var clone) ? clone : o;
-                // as Unity's persistent calls: a listener on an object of the copied hierarchy calls its copy
+                // as Unity's persistent calls: a listener on an object of the copied hierarchy calls its copy, and one
+                // given objects of the copied hierarchy (a closure over them) is given their copies
                 case Events.UnityEventBase e:
                     var copiedEvent = (Events.UnityEventBase)Activator.CreateInstance(e.GetType());
                     foreach (var call in e.listeners)
                     {
-                        if (call.Target is Object target && map.TryGetValue(target, out var copiedTarget))
+                        object copiedTarget = call.Target is Object target ? (map.TryGetValue(target, out var t) ? t : null) : CopyClosure(call.Target, map);
+                        if (copiedTarget != null)
                         {
                             copiedEvent.listeners.Add(Delegate.CreateDelegate(call.GetType(), copiedTarget, call.Method));
                         }
@@ -160,6 +162,21 @@ namespace UnityEngine
                     return copy;
             }
             return value;
+        }
+
+        private static object CopyClosure(object closure, Dictionary<Object, Object> map)
+        {
+            var fields = closure?.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public);
+            if (fields == null || !fields.Any(f => f.GetValue(closure) is Object o && map.ContainsKey(o)))
+            {
+                return null;
+            }
+            var copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(closure.GetType());
+            foreach (var f in fields)
+            {
+                f.SetValue(copy, Remap(f.GetValue(closure), map));
+            }
+            return copy;
         }
 
         public static void Destroy(Object obj)
