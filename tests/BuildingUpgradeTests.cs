@@ -1,5 +1,6 @@
 using System.Linq;
 using drataVio;
+using drataVio.core.actions;
 using drataVio.models;
 using drataVio.models.Town;
 using drataVio.models.types;
@@ -29,6 +30,11 @@ namespace tests
             return Models.town.buildings.First(b => b.name == "granary");
         }
 
+        private static Building Main()
+        {
+            return Models.town.buildings.First(b => b.name == "main");
+        }
+
         [Fact]
         public void UpgradeStartsWithTheWaresAndCoinsFinishItOnYes()
         {
@@ -51,6 +57,30 @@ namespace tests
 
             Assert.Null(granary.GetNext());
             Assert.Equal(coins - price, Models.user.coin);
+            UnityEngine.Object.Destroy(upgrade.gameObject);
+        }
+
+        [Fact]
+        public void UpgradeAboveThePlayersCoinsShowsTheErrorAndChangesNothing()
+        {
+            TestGame.Start();
+            int level = Main().level;
+            int coins = Models.user.coin;
+            var upgrade = UpgradeButton(new Building { name = "main", level = level, upgradeCosts = new Wares { { "money", 1000000 } } });
+
+            upgrade.button.onClick.Invoke();
+            App.instance.dialog.yesButton.onClick.Invoke();
+            TestGame.RunUntil(() => App.instance.dialog.gameObject.activeSelf);
+            Assert.Equal("Error", App.instance.dialog.titleText.text);
+            App.instance.dialog.okButton.onClick.Invoke();
+            // the next answer carries the server's models
+            bool answered = false;
+            new GetDevices().Run(r => answered = true);
+            TestGame.RunUntil(() => answered);
+
+            Assert.Equal(coins, Models.user.coin);
+            Assert.Equal(level, Main().level);
+            Assert.Null(Main().GetNext());
             UnityEngine.Object.Destroy(upgrade.gameObject);
         }
 

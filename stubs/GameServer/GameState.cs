@@ -82,7 +82,7 @@ namespace gameServer
                     break;
                 case "buyAndStartBuilding":
                     // the coins pay the missing wares and free the builder
-                    user["coin"] = (int)user["coin"] - (int)p["coins"];
+                    Pay((int)p["coins"]);
                     foreach (JObject next in Nexts().ToList())
                     {
                         Finish(next);
@@ -92,7 +92,7 @@ namespace gameServer
                 case "finishNext":
                     JObject finished = Next((int)p["nextID"]);
                     double minutes = Math.Max(0, ((DateTime)finished["end"] - DateTime.UtcNow).TotalMinutes);
-                    user["coin"] = (int)user["coin"] - (int)Math.Ceiling(minutes) * (int)_state["con"]["game"]["coinsPerMinute"];
+                    Pay((int)Math.Ceiling(minutes) * (int)_state["con"]["game"]["coinsPerMinute"]);
                     Finish(finished);
                     break;
                 case "consumeInventoryItem":
@@ -110,6 +110,16 @@ namespace gameServer
                     break;
             }
             return result;
+        }
+
+        // Takes the coins; a price above the player's coins fails before anything changes.
+        private void Pay(int coins)
+        {
+            if (coins > (int)user["coin"])
+            {
+                throw new InvalidOperationException("the price of " + coins + " coins is more than the player's " + user["coin"] + " coins");
+            }
+            user["coin"] = (int)user["coin"] - coins;
         }
 
         private JArray Devices()
