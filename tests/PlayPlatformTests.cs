@@ -1,3 +1,4 @@
+using drataVio;
 using drataVio.core;
 using drataVio.core.actions;
 using UnityEngine;
@@ -8,11 +9,9 @@ namespace tests
     public class PlayPlatformTests
     {
         [Fact]
-        public void SignInOfALinkedAccountReportsItsAchievementsAndRankings()
+        public void TheStartLinksTheAccountAndSignInReportsItsAchievementsAndRankings()
         {
             TestGame.Start();
-            // the account was linked with Google Play on an earlier run
-            new AddCredentialsGooglePlay(Social.localUser.id, "code").Run();
 
             using (var printed = new Printed())
             {
@@ -21,6 +20,28 @@ namespace tests
 
                 Assert.Contains("action checkGooglePlayConnection {\"playerId\":\"local-user\"}", printed.text);
                 Assert.Contains("Social.ReportProgress firstUpgrade 100", printed.text);
+                Assert.DoesNotContain("addCredentialsGooglePlay", printed.text);
+            }
+        }
+
+        [Fact]
+        public void SignInWithAPlayerOfAnotherAccountMovesTheDeviceThereOnYes()
+        {
+            TestGame.Start();
+            // the device moves to another player's account; the signed-in player stays with this one
+            new AddDeviceWithGooglePlay("other-player", "code").Run();
+
+            using (var printed = new Printed())
+            {
+                PlayPlatformHelper.GetPlayPlatform().Connect();
+                TestGame.RunUntil(() => App.instance.dialog.gameObject.activeSelf);
+                Assert.Equal("Google Play account", App.instance.dialog.titleText.text);
+                // Yes moves the device back
+                App.instance.dialog.yesButton.onClick.Invoke();
+
+                TestGame.RunUntil(() => printed.Has("Social.ReportScore rank 1200"));
+
+                Assert.Contains("action addDeviceWithGooglePlay {\"playerId\":\"local-user\",\"serverAuthCode\":\"server-auth-code-", printed.text);
             }
         }
 

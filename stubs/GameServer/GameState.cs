@@ -275,17 +275,31 @@ namespace gameServer
             return 1;
         }
 
-        // The account has one Google Play account at most: unlinked, this one, or another one.
+        // The account has one Google Play player at most: none, this one, or another one. The players in
+        // "otherAccounts" belong to other accounts; adding the device with one moves the device to its account,
+        // and the player linked before stays with the account left.
         private JObject GooglePlay(string action, string playerId)
         {
             JObject googlePlay = (JObject)_state["googlePlay"];
+            var otherAccounts = (JArray)googlePlay["otherAccounts"];
+            JToken other = otherAccounts.FirstOrDefault(id => (string)id == playerId);
             string linked = (string)googlePlay["playerId"];
-            if (action != "checkGooglePlayConnection" && (linked == null || action == "addDeviceWithGooglePlay"))
+            if (action == "addDeviceWithGooglePlay" || action == "addCredentialsGooglePlay" && linked == null && other == null)
             {
+                other?.Remove();
+                other = null;
+                if (linked != null && linked != playerId)
+                {
+                    otherAccounts.Add(linked);
+                }
                 googlePlay["playerId"] = linked = playerId;
             }
             var result = new JObject();
-            if (linked == null)
+            if (other != null)
+            {
+                result["accountStatus"] = "migration";
+            }
+            else if (linked == null)
             {
                 result["accountStatus"] = "notregistered";
             }

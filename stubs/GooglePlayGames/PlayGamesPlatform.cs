@@ -1,5 +1,5 @@
-// Stand-in of the Google Play Games plugin (a sign-in service): it activates, but hands out no server auth code,
-// which the game reads as "no code" and stops the account link there. Sign-in itself goes through Social.
+// Stand-in of the Google Play Games plugin (a sign-in service): it activates and hands out a new server auth code
+// on each call, with no real sign-in behind it. Sign-in itself goes through Social.
 using System;
 using GooglePlayGames.BasicApi;
 using UnityEngine;
@@ -9,6 +9,8 @@ namespace GooglePlayGames
     public class PlayGamesPlatform
     {
         public static PlayGamesPlatform Instance { get; private set; }
+
+        private int _codes;
 
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
@@ -23,12 +25,13 @@ namespace GooglePlayGames
 
         public string GetServerAuthCode()
         {
-            return "";
+            _codes++;
+            return "server-auth-code-" + _codes;
         }
 
         public void GetAnotherServerAuthCode(bool reAuthenticateIfNeeded, Action<string> callback)
         {
-            callback("");
+            callback(GetServerAuthCode());
         }
     }
 }
