@@ -30,7 +30,7 @@ namespace tests
             return Models.town.buildings.First(b => b.name == "granary");
         }
 
-        private static Building Main()
+        private static Building MainBuilding()
         {
             return Models.town.buildings.First(b => b.name == "main");
         }
@@ -64,7 +64,7 @@ namespace tests
         public void UpgradeAboveThePlayersCoinsShowsTheErrorAndChangesNothing()
         {
             TestGame.Start();
-            int level = Main().level;
+            int level = MainBuilding().level;
             int coins = Models.user.coin;
             var upgrade = UpgradeButton(new Building { name = "main", level = level, upgradeCosts = new Wares { { "money", 1000000 } } });
 
@@ -79,8 +79,8 @@ namespace tests
             TestGame.RunUntil(() => answered);
 
             Assert.Equal(coins, Models.user.coin);
-            Assert.Equal(level, Main().level);
-            Assert.Null(Main().GetNext());
+            Assert.Equal(level, MainBuilding().level);
+            Assert.Null(MainBuilding().GetNext());
             UnityEngine.Object.Destroy(upgrade.gameObject);
         }
 

@@ -17,12 +17,9 @@ namespace tests
         // The settings subpage's devices button shows the device manager, which lists the devices once they came.
         private static DeviceManagerPage OpenPage()
         {
-            TestGame.Start();
-            Fullscreen.Show<SettingsPageController>();
-            var navigation = UiBuilder.FullscreenWindow<SettingsPageController>().navigation;
-            navigation.Show(navigation.subpages[0]);
-            UiBuilder.Button(navigation.subpages[0].gameObject, "DevicesButton").onClick.Invoke();
-            var page = (DeviceManagerPage)navigation.subpages[2];
+            var settings = SettingsTests.Subpage(0);
+            UiBuilder.Button(settings.gameObject, "DevicesButton").onClick.Invoke();
+            var page = UiBuilder.FullscreenWindow<SettingsPageController>().navigation.subpages.OfType<DeviceManagerPage>().Single();
             TestGame.RunUntil(() => page.deviceScroller.gameObject.activeSelf);
             return page;
         }

@@ -17,7 +17,7 @@ namespace tests
     public class SettingsTests
     {
         // The settings window, open on its subpage 0 (settings) or 1 (audio).
-        private static AFullscreenSubpage Subpage(int index)
+        internal static AFullscreenSubpage Subpage(int index)
         {
             TestGame.Start();
             UiBuilder.Button(UiBuilder.Hud().gameObject, "Menu").onClick.Invoke();
