@@ -68,7 +68,13 @@ public abstract class InfiniteScroller<T> : InfiniteScroller
             Debug.Log("numRequired = " + numRequired + " <= _items.Length = " + _items.Length);
             yield break;
         }
+        int numPooled = _items.Length;
         Array.Resize(ref _items, numRequired);
+        // Rows the content already holds beyond the old pool are taken into use before any clone.
+        for (var i = numPooled; i < Math.Min(numRequired, _contentTx.childCount); ++i)
+        {
+            _items[i] = new Item(_contentTx.GetChild(i), this);
+        }
         FillEmUp(numRequired, _contentTx.childCount, _items[0]);
         PrepareItems();
     }

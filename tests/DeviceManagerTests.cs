@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using drataVio;
+using drataVio.core.actions;
 using models;
 using prefabs;
 using prefabs.settings;
@@ -72,6 +73,26 @@ namespace tests
             {
                 Fullscreen.Hide();
             }
+        }
+
+        // A list whose content holds more rows than its 400 high viewport needs uses them when it grows to 800.
+        [Fact]
+        public void AGrowingListUsesTheRowsItsContentHeld()
+        {
+            TestGame.Start();
+            var scroller = Object.Instantiate(((Fullscreen)UiBuilder.Instance<Fullscreen>()).windows.OfType<SettingsPageController>().Single()
+                .navigation.subpages.OfType<DeviceManagerPage>().Single().deviceScroller, ScenePart.Child(null, "List").transform);
+            var content = scroller.GetComponent<ScrollRect>().content;
+            for (int i = 0; i < 6; i++)
+            {
+                Object.Instantiate(content.GetChild(0), content);
+            }
+            TestGame.Frames(1);
+            ((RectTransform)scroller.transform).sizeDelta = new Vector2(300, 800);
+            scroller.SetData(Enumerable.Range(0, 11).Select(i => new GetDevices.UserDevice { name = "Device " + i }).ToArray());
+
+            Assert.Equal(11, Enumerable.Range(0, content.childCount).Count(i => content.GetChild(i).gameObject.activeSelf));
+            Object.Destroy(scroller.transform.parent.gameObject);
         }
 
         [Fact]
