@@ -70,6 +70,30 @@ namespace tests
             TestGame.RunUntil(() => result != null);
         }
 
+        // The network drops again while the queue is sent: the request behind the drop waits anew.
+        [Fact]
+        public void ARequestQueuedWhenTheNetworkDropsAgainIsSentLater()
+        {
+            TestGame.Start();
+            GetDevices.Result result = null;
+            MethodInfo enqueue = typeof(Request).GetMethod("AddActionToWaitForNetworkAndSocketQueue", BindingFlags.Instance | BindingFlags.NonPublic);
+            Action drop = () => Application.internetReachability = NetworkReachability.NotReachable;
+            Application.internetReachability = NetworkReachability.NotReachable;
+            try
+            {
+                enqueue.Invoke(App.instance.request, new object[] { Delegate.CreateDelegate(enqueue.GetParameters()[0].ParameterType, drop.Target, drop.Method) });
+                new GetDevices().Run(r => result = r);
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+                TestGame.Frames(1);
+                Assert.Equal(NetworkReachability.NotReachable, Application.internetReachability);
+            }
+            finally
+            {
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            }
+            TestGame.RunUntil(() => result != null);
+        }
+
         [Theory]
         [InlineData(400, "{\"statusCode\":\"OK\"}", "ended with status 400")]
         [InlineData(200, "<html>", "answer of action getDevices is unreadable")]

@@ -28,12 +28,14 @@ namespace drataVio
                 yield return null;
             }
 
-            foreach (WaitForNetworkDelegate request in _networkActionQueue)
+            // The queue is emptied before sending, so a request that finds the socket gone again queues
+            // itself anew and starts the next wait.
+            WaitForNetworkDelegate[] requests = _networkActionQueue.ToArray();
+            _networkActionQueue.Clear();
+            foreach (WaitForNetworkDelegate request in requests)
             {
                 request();
             }
-
-            _networkActionQueue.Clear();
         }
 
         private void AddActionToWaitForNetworkAndSocketQueue(WaitForNetworkDelegate callback)
