@@ -99,17 +99,18 @@ namespace tests
         }
 
         [Theory]
-        [InlineData("harald", "questReward/harald", true)]
-        [InlineData("frosty", "questReward/xmas", false)]
-        public void NpcLogoShowsTheFactionImageAndARegionShieldOnlyForRegions(string faction, string image, bool shield)
+        [InlineData("regional", "questReward/npc", true, false)]
+        [InlineData("harald", "questReward/harald", false, true)]
+        [InlineData("frosty", "questReward/xmas", false, false)]
+        public void NpcLogoShowsTheFactionImageAndItsShield(string faction, string image, bool regionShield, bool haraldShield)
         {
             var npc = Npc(ScenePart.Inactive<Transform>("Npc"));
 
             npc.SetData(new NpcProfile { faction = faction });
 
             Assert.Equal(image, npc.targetImage.sprite.name);
-            Assert.Equal(shield, npc.regionShield.gameObject.activeSelf);
-            Assert.False(npc.haraldShield.gameObject.activeSelf);
+            Assert.Equal(regionShield, npc.regionShield.gameObject.activeSelf);
+            Assert.Equal(haraldShield, npc.haraldShield.gameObject.activeSelf);
             Assert.Throws<NotImplementedException>(() => npc.SetData(new NpcProfile { faction = "pirates" }));
         }
 

@@ -39,8 +39,8 @@ namespace prefabs
                     break;
                 case "harald":
                     targetImage.sprite = haraldImage;
-                    regionShield.sprite = profile.shieldSprite;
-                    regionShield.SetActive(true);
+                    haraldShield.sprite = profile.shieldSprite;
+                    haraldShield.SetActive(true);
                     break;
                 case "scarecrow":
                     targetImage.sprite = halloweenImage;
