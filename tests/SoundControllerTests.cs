@@ -48,19 +48,23 @@ namespace tests
         }
 
         [Fact]
-        public void SoundEffectsPlayOnlyWhileSoundIsOn()
+        public void SoundEffectsAndAmbientSoundsPlayOnlyWhileSoundIsOn()
         {
             var button = Source("button");
+            var ambient = Source("ambientDefault");
             button.Stop();
+            ambient.Stop();
             try
             {
                 Settings.SOUND.SetValue(false);
                 Sound.BUTTON.Play();
-                Assert.False(button.isPlaying);
+                AmbientSound.DEFAULT.Play();
+                Assert.False(button.isPlaying || ambient.isPlaying);
 
                 Settings.SOUND.SetValue(true);
                 Sound.BUTTON.Play();
-                Assert.True(button.isPlaying);
+                AmbientSound.DEFAULT.Play();
+                Assert.True(button.isPlaying && ambient.isPlaying);
             }
             finally
             {

@@ -97,7 +97,7 @@ namespace scene.audio {
 		}
 
 		public static void PlayAmbient(AmbientSound ambient) {
-            if (_instance != null || Settings.SOUND.IsEnabled()) {
+            if (_instance != null && Settings.SOUND.IsEnabled()) {
                 _instance.DoPlayAmbient(ambient);
 			}
 		}
