@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using drataVio.map;
 using drataVio.town;
 using prefabs;
@@ -81,6 +82,29 @@ namespace tests
             Assert.True(game.map.IsActive());
             Assert.False(game.town.IsActive());
 
+            toggleMap.onClick.Invoke();
+            Assert.True(game.town.IsActive());
+        }
+
+        // An update made during a pan takes the map's place when the pan ends; the map under the town keeps
+        // it and takes it when the switcher brings the map up.
+        [Fact]
+        public void AnUpdatedStateTakesItsPlaceWhenItIsOnTop()
+        {
+            var game = Game();
+            var toggleMap = game.switcher.toggle.GetComponent<UnityEngine.UI.Button>();
+            var updated = new MapState.Default();
+            bool entered = false;
+            updated.SetEnterAction(() => entered = true);
+
+            game.NextView(Transitions.PAN, new MapState.Default());
+            game.UpdateView(updated, typeof(MapState.Default));
+            TestGame.RunUntil(() => entered);
+            game.ViewBackInstant();
+            Assert.True(game.town.IsActive());
+
+            toggleMap.onClick.Invoke();
+            Assert.Same(updated, ScenePart.Get<Stack<IViewState>>(game, "_stateHistory").Peek());
             toggleMap.onClick.Invoke();
             Assert.True(game.town.IsActive());
         }

@@ -138,7 +138,6 @@ namespace scene {
 
                 OnGameStart();
 				ServerEventStore.Fire();
-				ServerEventStore.Fire();
 
 				_runOnce = true;
 			}
@@ -270,7 +269,7 @@ namespace scene {
 			}
             if (customRestoreAction != null)
             {
-                lastView.SetEnterAction(customRestoreAction);
+                _stateHistory.Peek().SetEnterAction(customRestoreAction);
             }
             // The target is pushed only after the transition finishes, so the history still shows
             // the old top while the transition runs.
@@ -303,15 +302,15 @@ namespace scene {
 
 		private void DoRunTransition(ITransition transition, IViewState origin, IViewState target, Action doneHandler = null) {
 			var promise = transition.Run(origin, target);
-			if (target.Updated != null) {
-				promise = promise.Then(() => { ReplaceUpdated(target); });
-			}
 			if (doneHandler != null) {
 				promise = promise.Then(doneHandler);
 			}
-			if (UpdateViewDeferred != null) {
-				promise = promise.Then(UpdateViewDeferred);
+			// Runs once the target is on top of the history, which ReplaceUpdated swaps.
+			if (target.Updated != null) {
+				promise = promise.Then(() => ReplaceUpdated(target));
 			}
+			// Read when the transition ends, so an update deferred while it ran is included.
+			promise = promise.Then(() => UpdateViewDeferred != null ? UpdateViewDeferred() : Promise.Resolved());
             // This releases the transition lock. If any step in the chain rejects, the lock stays
             // set.
             promise.Done(() => _transitionIsRunning = false);
