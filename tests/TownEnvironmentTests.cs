@@ -104,6 +104,9 @@ namespace tests
             TestGame.RunUntil(() => citizens.citizenContainer.childCount == 3);
             TestGame.Frames(30);
             Assert.Equal(3, citizens.citizenContainer.childCount);
+            // showing again keeps one spawn chain
+            citizens.Show(Models.user);
+            Assert.Single(Get<System.Collections.IList>(Get<object>(citizens, "_promiseTimer"), "waits"));
             Object.Destroy(root);
         }
 

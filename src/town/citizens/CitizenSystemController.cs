@@ -19,6 +19,7 @@ namespace town.citizens
         private float _lastSpawnTime = 0f;
         private int _nextSpawnTime = 0;
         private readonly IPromiseTimer _promiseTimer = new PromiseTimer();
+        private IPromise _spawnChain;
         private Dictionary<string, int> _builtBuildings = new Dictionary<string, int>();
 
         public Transform citizenContainer;
@@ -71,7 +72,8 @@ namespace town.citizens
                 SpawnCitizen(availableSpawnPoints[i]);
             }
 
-            // Each Show starts another spawn chain, so repeated Shows run several chains at once.
+            // Each Show replaces the running spawn chain with one over the current spawn points.
+            _promiseTimer.Cancel(_spawnChain);
             SpawnNext(availableSpawnPoints);
         }
 
@@ -129,7 +131,7 @@ namespace town.citizens
             // The upper bound gets +1 because integer Random.Range excludes its max, so
             // maxSpawnTime itself can be drawn.
             _nextSpawnTime = Random.Range(minSpawnTime, maxSpawnTime + 1);
-            _promiseTimer.WaitUntil(a =>
+            _spawnChain = _promiseTimer.WaitUntil(a =>
             {
                 if (_lastSpawnTime < _nextSpawnTime)
                 {
