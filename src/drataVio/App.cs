@@ -104,7 +104,7 @@ namespace drataVio
             {
                 baseCamera.enabled = false;
                 baseAudioListener.enabled = false;
-                sceneController.StartGameScene().Then(() =>
+                return sceneController.StartGameScene().Then(() =>
                 {
                     sceneController.HideLoadingScreen();
                     UTNotificationHelper.Init();
