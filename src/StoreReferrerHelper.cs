@@ -74,7 +74,7 @@ public static class StoreReferrerHelper
 					new drataVio.core.actions.ReceiveStoreReferrer(referrerString).Run();
 				}
 			}).Done();
-		});
+		}).Done();
 	}
 
 	private static void HandleExperimentalAndroidReferrer(bool firstInstall)

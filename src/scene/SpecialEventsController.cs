@@ -16,6 +16,11 @@ namespace scene
 			User.Changed += Refresh;
 		}
 
+		void OnDestroy()
+		{
+			User.Changed -= Refresh;
+		}
+
 		public void Refresh()
 		{
 			easter.SetData(Models.user.easterEvent);

@@ -55,7 +55,7 @@ namespace prefabs.battleGuide
         public void InitButtons(Action<Button> enterAction, Action<Button> backAction)
         {
             enterButton.onClick.AddListener(() => enterAction.Invoke(enterButton));
-            backButton.onClick.AddListener(() => backAction.Invoke(enterButton));
+            backButton.onClick.AddListener(() => backAction.Invoke(backButton));
         }
 
         public void Refresh(BattleGuideScenario.Chapter chapter, BattleGuideScenario.Chapter.Step chapterStep)

@@ -154,7 +154,7 @@ namespace prefabs.inventory {
                     // A result with no charges used counts as not consumed, and no animation
                     // plays.
                     if (itemConsumedResult.deltaCharges <= 0) {
-                        Dialog.Ok(Models.i18n.Get("inventory_notConsumable_title"),Models.i18n.Get("inventory_notConsumable_title"));
+                        Dialog.Ok(Models.i18n.Get("inventory_notConsumable_title"),Models.i18n.Get("inventory_notConsumable_text"));
                         return;
                     }
                     ui.overlay.animated.AnimatedOverlay.Show(itemConsumedResult);

@@ -80,8 +80,8 @@ namespace town.environment
 
 		public void Finish()
 		{
-			// The final stage is shown whatever Progress left active before.
-			stages[stages.Length - 1].SetActive(true);
+			// Only the final stage is shown, whatever Progress left active before.
+			Array.ForEach(stages, e => e.SetActive(e == stages[stages.Length - 1]));
 			if (fx) fx.SetActive(false);
 			introSign.SetActive(false);
 			// Coroutines cannot start on an inactive object, so the finish effect and lift-off are

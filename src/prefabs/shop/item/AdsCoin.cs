@@ -21,6 +21,10 @@ namespace prefabs.shop.item {
             Constants.Changed += OnConstantsChanged;
         }
 
+        private void OnDestroy() {
+            Constants.Changed -= OnConstantsChanged;
+        }
+
         private void OnConstantsChanged() {
             amount.text = Models.con.game.videoRewardCoins.ToString("N0") + " " + Models.i18n.Get("coin");
         }
