@@ -154,12 +154,12 @@ public abstract class InfiniteScroller<T> : InfiniteScroller
 
     void Update()
     {
-        var killerHookTriggered = false;
+        var rowsMoved = false;
         // Scrolled down past one row: move the top row below the last one and give it the next
         // index. Loops so fast flings catch up in one frame.
         while (_contentTx.anchoredPosition.y + _contentPos > -_prefabHeight)
         {
-            killerHookTriggered = true;
+            rowsMoved = true;
             Item itemToReuse = _items[_itemsIndex];
             // _itemsIndex is the ring position of the top row; _modelIndex is the data index of
             // the top row.
@@ -177,7 +177,7 @@ public abstract class InfiniteScroller<T> : InfiniteScroller
         // wraparound.
         while (_contentTx.anchoredPosition.y + _contentPos < 0)
         {
-            killerHookTriggered = true;
+            rowsMoved = true;
             --_itemsIndex;
             if (_itemsIndex == -1)
             {
@@ -190,7 +190,7 @@ public abstract class InfiniteScroller<T> : InfiniteScroller
             Render(_modelIndex, itemToReuse.e);
         }
         // End-of-data checks run only when rows actually moved.
-        if (killerHookTriggered)
+        if (rowsMoved)
         {
             HandleEvents();
         }

@@ -76,8 +76,8 @@ namespace drataVio
                 SocketConnection.Open();
             }
             _noConnectionSeconds = isReachable && isConnected ? 0 : _noConnectionSeconds + 1;
-            bool showSomething = isReachable && isConnected && _timeoutTicks == 0;
-            noConnection.SetActive(!showSomething);
+            bool connectionOk = isReachable && isConnected && _timeoutTicks == 0;
+            noConnection.SetActive(!connectionOk);
             if (_timeoutTicks > 0)
             {
                 _timeoutTicks--;

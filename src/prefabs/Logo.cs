@@ -115,11 +115,11 @@ namespace prefabs
 
         public void Visit(IAdminProfile profile)
         {
-            AdminLogo npcLogo = GetImage<AdminLogo>();
-            if (npcLogo == null)
+            AdminLogo adminLogo = GetImage<AdminLogo>();
+            if (adminLogo == null)
             {
-                npcLogo = gameObject.AddInstance<AdminLogo>(adminLogoPrefab);
-                ScaleToParent(transform, npcLogo.transform);
+                adminLogo = gameObject.AddInstance<AdminLogo>(adminLogoPrefab);
+                ScaleToParent(transform, adminLogo.transform);
             }
             ResetButton();
         }

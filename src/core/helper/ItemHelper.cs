@@ -74,12 +74,12 @@ namespace core.helper
                 case "premiumItem":
                     return drataVio.models.Models.i18n.Get("shop_items_premium_title_" + type);
                 case "production":
-					string rishText = drataVio.models.Models.i18n.Get("quests.reward.production");
+					string productionText = drataVio.models.Models.i18n.Get("quests.reward.production");
 					// The "all" production type shows only the generic production text without a
 					// suffix.
 					return type == "all" ?
-					rishText :
-					rishText + ": " + drataVio.models.Models.i18n.Get(type);
+					productionText :
+					productionText + ": " + drataVio.models.Models.i18n.Get(type);
                 case "resource":
                     return drataVio.models.Models.i18n.Get(type);
                 case "skinItem":

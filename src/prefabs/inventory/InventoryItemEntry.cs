@@ -142,14 +142,14 @@ namespace prefabs.inventory {
         }
 
         private void Consume() {
-            var fdId = string.Empty;
+            var targetId = string.Empty;
             // An active picker supplies the target id, otherwise an empty id is sent.
             if (selectionBuilding.isActiveAndEnabled) {
-                fdId = selectionBuilding.GetSelectedItem().nextID.ToString();
+                targetId = selectionBuilding.GetSelectedItem().nextID.ToString();
             } else if (selectionAvatarItem.isActiveAndEnabled) {
-                fdId = selectionAvatarItem.GetSelectedItem().id.ToString();
+                targetId = selectionAvatarItem.GetSelectedItem().id.ToString();
             }
-            new ConsumeInventoryItem(new ActionButton(useButton), _item, fdId)
+            new ConsumeInventoryItem(new ActionButton(useButton), _item, targetId)
                 .Run(itemConsumedResult => {
                     // A result with no charges used counts as not consumed, and no animation
                     // plays.
