@@ -101,7 +101,7 @@ public static class FacebookHelper {
             parameters["Coins"] = coin;
             parameters["ItemName"] = itemName;
             parameters["ItemVariant"] = itemVariant;
-            FB.LogAppEvent("earn_virtual_currency_coin", (float)coin, parameters);
+            FB.LogAppEvent("earn_virtual_currency_coin", coin, parameters);
         }).Done();
 	}
 	

@@ -57,8 +57,7 @@ namespace drataVio.core
             Vector3 c = 2.0f * p0 - 5.0f * p1 + 4.0f * p2 - p3;
             Vector3 d = -p0 + 3.0f * (p1 - p2) + p3;
 
-            Vector3 pos = 0.5f * (a + t * (b + t * (c + t * d)));
-            return pos;
+            return 0.5f * (a + t * (b + t * (c + t * d)));
         }
 
         private void OnDrawGizmosSelected()

@@ -117,13 +117,12 @@ namespace town.citizens
             tgfc.SetActive(trainingGrounds >= 3);
 
             // Filtering on activeSelf relies on the SetActive calls just above.
-            var availableSpawnPoints =
+            return
                 buildingSpawnPoints
                     .Concat(sideBuildingSpawnPoints)
                     .Concat(otherSpawnPoints)
                     .Where(v => v.gameObject.activeSelf)
                     .ToArray();
-            return availableSpawnPoints;
         }
 
         private void SpawnNext(CitizenSpawnPoint[] availableSpawnPoints)
